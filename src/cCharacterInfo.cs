@@ -78,9 +78,9 @@ public class cCharacterInfo : MonoBehaviour
 
     private void Update()
     {
-        // The panel only works in states ordered after MAIN; before that no main character is
+        // The panel only works in states ordered after LOADING; before that no main character is
         // expected.
-        if (cGameManager.main.GameState > GameState.MAIN)
+        if (cGameManager.main.GameState > GameState.LOADING)
         {
             // Lazily picks up the main character on the first eligible frame, so SetCharacter is
             // never required from outside.

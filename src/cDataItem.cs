@@ -5,12 +5,6 @@ using UnityEngine;
 /// The Sheet structs mirror sheet rows field by field and are serializable. The Data structs hold
 /// the parsed form.
 /// </summary>
-public enum DataLoadingState { NONE, LOADING, DONE }
-public interface IDataManager {
-    void LoadData();
-    void CheckData();
-    void ResetState();
-}
 
 /// <summary>
 /// One text per id, with an English and a German column.

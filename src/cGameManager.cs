@@ -87,7 +87,7 @@ public class cGameManager : MonoBehaviour
     /// Lock counters per speed, not flags: each LockSpeed(true) needs a matching release before the
     /// speed is usable again.
     /// </summary>
-    private int[] _lockedTravelSpeeds = new int[(int)(TravelSpeed.NUMBER_OF_SPEEDS)];
+    private int[] _lockedTravelSpeeds = new int[(int)(TravelSpeed.COUNT)];
 
     private void Awake()
     {
@@ -163,6 +163,8 @@ public class cGameManager : MonoBehaviour
         _gameTime += Time.deltaTime;
 
         _levelTime += Time.deltaTime;
+
+        cWeather.main.UpdateClock(Time.deltaTime);
 
         // Travel speed per second for the current speed type, so progress is frame-rate
         // independent.
@@ -360,7 +362,7 @@ public class cGameManager : MonoBehaviour
     public void LockSpeed(int speed, bool value)
     {
         // Out-of-range speeds are ignored here; UnlockSpeed does no such check.
-        if (speed < 0 || speed >= (int)TravelSpeed.NUMBER_OF_SPEEDS) return;
+        if (speed < 0 || speed >= (int)TravelSpeed.COUNT) return;
 
         if (value) _lockedTravelSpeeds[speed]++;
         else _lockedTravelSpeeds[speed]--;
@@ -540,7 +542,7 @@ public class cGameManager : MonoBehaviour
         {
             savegame.resources.Add(new List<float>());
             savegame.resourceRates.Add(new List<float>());
-            for (int j = 0; j < (int)ResourceType.NUMBER_OF_RESOURCES; j++)
+            for (int j = 0; j < (int)ResourceType.COUNT_RESOURCES; j++)
             {
                 savegame.resources[i].Add(0.0f);
                 savegame.resourceRates[i].Add(100.0f);
@@ -578,7 +580,7 @@ public class cGameManager : MonoBehaviour
 
             List<float> res = new List<float>();
             List<float> resRates = new List<float>();
-            for (int i = 0; i < (int)ResourceType.NUMBER_OF_RESOURCES; i++)
+            for (int i = 0; i < (int)ResourceType.COUNT_RESOURCES; i++)
             {
                 res.Add(c.GetResource(i));
                 resRates.Add(c.GetResourceRate(i));

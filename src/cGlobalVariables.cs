@@ -26,9 +26,9 @@ public class cGlobalVariables : cDataManager<string>
     private char[] _lineSeparators = new char[] { '\n', ';', ',' };
     private char[] _commandSeparators = new char[] { ' ', '\t' };
 
-    private float[] _travelSpeed = new float[(int)TravelSpeed.NUMBER_OF_SPEEDS];
+    private float[] _travelSpeed = new float[(int)TravelSpeed.COUNT];
 
-    private float[][] _resourceRate = new float[(int)ResourceType.NUMBER_OF_RESOURCES][];
+    private float[][] _resourceRate = new float[(int)ResourceType.COUNT_RESOURCES][];
     public float ResourceRate(ResourceType type)
     {
         return ResourceRate((int)type);
@@ -154,10 +154,10 @@ public class cGlobalVariables : cDataManager<string>
             }
 
             LoadDataPerTravelSpeed("travel_speed", ref _travelSpeed);
-            LoadDataPerTravelSpeed("tiredness_rate", ref _resourceRate[(int)ResourceType.FATIGUE]);
+            LoadDataPerTravelSpeed("tiredness_rate", ref _resourceRate[(int)ResourceType.TIREDNESS]);
             LoadDataPerTravelSpeed("doubt_rate", ref _resourceRate[(int)ResourceType.DOUBT]);
-            LoadDataPerTravelSpeed("thirst_rate", ref _resourceRate[(int)ResourceType.HUNGER]);
-            LoadDataPerTravelSpeed("hunger_rate", ref _resourceRate[(int)ResourceType.THIRST]);
+            LoadDataPerTravelSpeed("thirst_rate", ref _resourceRate[(int)ResourceType.THIRST]);
+            LoadDataPerTravelSpeed("hunger_rate", ref _resourceRate[(int)ResourceType.HUNGER]);
             LoadDataPerTravelSpeed("sickness_rate", ref _resourceRate[(int)ResourceType.SICKNESS]);
             LoadDataPerTravelSpeed("injury_rate", ref _resourceRate[(int)ResourceType.INJURY]);
             LoadDataPerTravelSpeed("drunkenness_rate", ref _resourceRate[(int)ResourceType.DRUNKENNESS]);
@@ -168,9 +168,9 @@ public class cGlobalVariables : cDataManager<string>
 
     private void LoadDataPerTravelSpeed(string variableName, ref float[] outArray)
     {
-        if (outArray == null || outArray.Length != (int)TravelSpeed.NUMBER_OF_SPEEDS) outArray = new float[(int)TravelSpeed.NUMBER_OF_SPEEDS];
+        if (outArray == null || outArray.Length != (int)TravelSpeed.COUNT) outArray = new float[(int)TravelSpeed.COUNT];
 
-        for (int i = 0; i < (int)TravelSpeed.NUMBER_OF_SPEEDS; i++)
+        for (int i = 0; i < (int)TravelSpeed.COUNT; i++)
         {
             // Keys look like "speed0_travel_speed", speed index from zero.
             GetData("speed" + i + "_" + variableName, ref outArray[i]);

@@ -84,7 +84,7 @@ public class cInventory : MonoBehaviour
 
         bool newItem = _inventory.FindIndex(a => a.id.Equals(item.id)) < 0;
         // The placeholder unit is added on top of the first arrival of a new item, and it counts
-        // toward TOOL results and the notice too.
+        // toward SPECIAL results and the notice too.
         if(_allowZero && newItem)
         {
             ++amount;
@@ -110,8 +110,8 @@ public class cInventory : MonoBehaviour
 
         if (_character)
         {
-            // Tool results are applied once per unit received and reversed once per unit removed.
-            if (item.category == ItemCategory.TOOL)
+            // Special item results are applied once per unit received and reversed once per unit removed.
+            if (item.category == ItemCategory.SPECIAL)
             {
                 for(int i = 0; i < amount; ++i)
                 {
@@ -171,7 +171,7 @@ public class cInventory : MonoBehaviour
         amount -= rest;
         if (_character)
         {
-            if (item.category == ItemCategory.TOOL)
+            if (item.category == ItemCategory.SPECIAL)
             {
                 for (int i = 0; i < amount; ++i)
                 {

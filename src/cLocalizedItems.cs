@@ -94,9 +94,9 @@ public abstract class cLocalizedText : cLocalizedItem
     {
 		if (!_loaded)
 		{
-            // Lookup waits until the game is past START, or runs at once when there is no game
+            // Lookup waits until the game is past LOADING, or runs at once when there is no game
             // manager.
-            if(cGameManager.main == null || cGameManager.main.GameState > GameState.START)
+            if(cGameManager.main == null || cGameManager.main.GameState > GameState.LOADING)
             {
                 if(!string.IsNullOrEmpty(GetText()))
                 {

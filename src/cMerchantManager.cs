@@ -63,8 +63,7 @@ public class cMerchantManager : cDataManager<MerchantData>
                 }
             }
 
-            // This loop reads lowvalue, the same list as the next loop.
-            foreach (string high in pair.Value.lowvalue)
+            foreach (string high in pair.Value.highvalue)
             {
                 if (!string.IsNullOrEmpty(high))
                 {

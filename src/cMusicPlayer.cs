@@ -63,7 +63,7 @@ public class cMusicPlayer : MonoBehaviour
         }
 
         // Stopping and preaching lower the music so the travel speed ambience stands out.
-        bool decreaseMusicVolume = cGameManager.main.CurrentTravelSpeedType == TravelSpeed.STOP || cGameManager.main.CurrentTravelSpeedType == TravelSpeed.PREACH;
+        bool decreaseMusicVolume = cGameManager.main.CurrentTravelSpeedType == TravelSpeed.REST || cGameManager.main.CurrentTravelSpeedType == TravelSpeed.PREACH;
         // The nature ambience swaps clip only when crossing the switch distance, so Play is not
         // restarted each frame.
         if (cGameManager.main.GetPursuerDistance() > cGlobalVariables.main.MusicSwitchDistance)

@@ -1,0 +1,26 @@
+// Stand-in for UnityEngine.SceneManagement: scenes load from the list registered with
+// Engine.RegisterScene, as from Unity's build settings.
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        public Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
+        public string name { get; }
+        public int buildIndex { get; }
+    }
+
+    public static class SceneManager
+    {
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Engine.LoadAsync(sceneBuildIndex); }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.LoadAsync(Engine.SceneIndex(sceneName)); }
+        public static Scene GetActiveScene() { return Engine.activeScene; }
+
+        internal static void OnLoaded(Scene scene) { sceneLoaded?.Invoke(scene, LoadSceneMode.Single); }
+    }
+}
