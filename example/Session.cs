@@ -194,7 +194,7 @@ namespace Example
                 + " scale=" + target.transform.localScale + (rect != null ? " size=" + rect.sizeDelta : string.Empty));
             foreach (var c in target.GetComponentsInChildren<Component>(true))
             {
-                string name = c.transform == target.transform ? "" : " " + Path(c.transform, target.transform);
+                string name = (c.transform == target.transform ? "" : " " + Path(c.transform, target.transform)) + (c.gameObject.activeInHierarchy ? "" : " (inactive)");
                 string state = Describe(c);
                 if (state != null) _out.WriteLine("  " + c.GetType().Name + name + ": " + state);
             }

@@ -26,6 +26,7 @@ public class cGSFUItemLoader : cGSFULoader<ItemData, ItemSheetData>
             item.shorttext = new string[] { data.shorttext_en, data.shorttext };
             item.longtext = new string[] { data.longtext_en, data.longtext };
             item.value = data.value;
+            item.flowerpicking = data.flowerpicking;
 
             switch(cLoaderUtility.CleanString(data.category, true))
             {

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 using System.Reflection;
 using Example;
 using UnityEngine;
@@ -17,13 +19,15 @@ public sealed class Play : IDisposable
     int _read;
     public readonly Session Session;
     public readonly string Folder;
+    readonly bool _ownFolder;
 
-    public Play(bool boot = true, string folder = null)
+    public Play(bool boot = true, string folder = null, bool offline = false, SystemLanguage language = SystemLanguage.English)
     {
-        Folder = folder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        _ownFolder = folder == null;
+        Folder = folder ?? NewFolder();
         Application.persistentDataPath = Folder;
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        Application.systemLanguage = SystemLanguage.English;
+        Application.internetReachability = offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+        Application.systemLanguage = language;
         // The data loader keeps its state in statics, as it would across one player's life.
         typeof(cGSFUDataLoader).GetField("_state", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
         Session = new Session(_out);
@@ -48,11 +52,41 @@ public sealed class Play : IDisposable
 
     public static cGameManager Game { get { return cGameManager.main; } }
 
+    public static string NewFolder() { return Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")); }
+
+    /// <summary>A copy of the shipped worksheets, changed by edit, served instead of them.</summary>
+    public static string ServeSheets(Action<string> edit)
+    {
+        string dir = NewFolder();
+        Directory.CreateDirectory(dir);
+        foreach (var f in Directory.GetFiles(CloudConnectorCore.tablesPath)) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+        edit(dir);
+        CloudConnectorCore.tablesPath = dir;
+        return dir;
+    }
+
+    /// <summary>Adds rows to a worksheet of a copy; the fields they leave out are blank, as in the sheet.</summary>
+    public static void AddRows(string dir, string sheet, params string[] rows)
+    {
+        string file = Path.Combine(dir, sheet + ".json");
+        var table = JArray.Parse(File.ReadAllText(file));
+        foreach (var row in rows.Select(JObject.Parse))
+        {
+            foreach (var field in ((JObject)table[0]).Properties())
+                if (row[field.Name] == null) row[field.Name] = field.Value.Type == JTokenType.String ? (JToken)"" : 0;
+            table.Add(row);
+        }
+        File.WriteAllText(file, table.ToString());
+    }
+
+    public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
     public void Dispose()
     {
         Session.Dispose();
         Engine.Reset();
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        try { Directory.Delete(Folder, true); } catch (IOException) { }
+        CloudConnectorCore.tablesPath = null;
+        if (_ownFolder) Directory.Delete(Folder, true);
     }
 }
