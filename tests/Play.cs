@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Newtonsoft.Json.Linq;
+using UnityEngine.UI;
 using System.Reflection;
 using Example;
 using UnityEngine;
@@ -51,6 +53,20 @@ public sealed class Play : IDisposable
     }
 
     public static cGameManager Game { get { return cGameManager.main; } }
+
+    /// <summary>Runs frames for a while, answering each popup that opens with its last button.</summary>
+    public string Travel(float seconds, Func<bool> until = null)
+    {
+        var output = new StringBuilder();
+        for (int i = 0; i < seconds / Session.FrameTime && (until == null || !until()); i++)
+        {
+            output.Append(Run("wait 0.1"));
+            var popup = UnityEngine.Object.FindObjectsOfType<cPopup>().LastOrDefault();
+            var button = popup == null ? null : popup.GetComponentsInChildren<Button>().LastOrDefault();
+            if (button != null) output.Append(Run("click " + string.Join(" ", button.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t)))));
+        }
+        return output.ToString();
+    }
 
     public static string NewFolder() { return Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")); }
 
