@@ -55,10 +55,107 @@ public class EventTests
             Assert.DoesNotContain(rebuilt, p => renewed.Contains(p));
             List<cEventMarker> near = null;
             play.Travel(4, () => (near = Markers().Where(m => renewed.Contains(m._eventPosition)).ToList()).Count == 2);
+            play.Run("wait 0.1");
             Assert.Equal(2, near.Count);
             Assert.Single(near, Revealed);
             Start(play, "path_known");
             Assert.All(near, m => Assert.True(Revealed(m)));
+        }
+    }
+}
+
+public class EventPickTests
+{
+    static string Row(string id, string frequency, string requirements = "", string category = "neutral")
+    {
+        return "{\"id\":\"" + id + "\",\"category\":\"" + category + "\",\"frequency\":\"" + frequency + "\",\"requirements\":\"" + requirements
+            + "\",\"name_en\":\"" + id + "\",\"flavour_en\":\"" + id + "\"}";
+    }
+
+    [Fact]
+    public void PicksTakeStrongEventsAtOnceBlockWhatWasPickedAndDropOnceEvents()
+    {
+        Play.ServeSheets(dir =>
+        {
+            string file = System.IO.Path.Combine(dir, "events.json");
+            System.IO.File.WriteAllText(file, "[" + Newtonsoft.Json.Linq.JArray.Parse(System.IO.File.ReadAllText(file))[0] + "]");
+            Play.AddRows(dir, "events", Row("a", "3"), Row("b", "3"), Row("c", "10", "hasitem wine 1"), Row("o", "once, 5", "hasitem bandage 1"),
+                Row("d", "2", "hasitem herbs 1", "danger"), Row("e", "2", "hasitem wine 1", "danger"));
+        });
+        using (var play = new Play())
+        {
+            var events = cEventManager.main;
+            var anna = cCharacterManager.main.GetMainCharacter();
+            var picks = Enumerable.Range(0, 6).Select(_ => events.CreateRandomEvent().id).ToList();
+            Assert.All(picks, id => Assert.Contains(id, new[] { "a", "b" }));
+            Assert.DoesNotContain(picks.Zip(picks.Skip(1), (x, y) => x == y), same => same);
+
+            anna.Inventory.ReceiveItem("wine");
+            Assert.Equal("c", events.CreateRandomEvent().id);
+            Assert.NotEqual("c", events.CreateRandomEvent().id);
+
+            anna.Inventory.ReceiveItem("bandage");
+            Assert.Contains("o", Enumerable.Range(0, 40).Select(_ => events.CreateRandomEvent().id));
+            Assert.DoesNotContain("o", Enumerable.Range(0, 40).Select(_ => events.CreateRandomEvent().id));
+            events.ResetTemporarilyDisabledEvents();
+            EventData once = events.GetData("o");
+            events.StartEvent(once);
+            Assert.Empty(events.DisabledEvents);
+            while (events.CreateRandomEvent().id != "o") { }
+            events.StartEvent(once);
+            events.ResetTemporarilyDisabledEvents();
+            Assert.Equal(new[] { "o" }, events.DisabledEvents);
+            Assert.DoesNotContain("o", Enumerable.Range(0, 40).Select(_ => events.CreateRandomEvent().id));
+
+            anna.Inventory.RemoveItem("wine");
+            anna.Inventory.ReceiveItem("herbs");
+            Assert.Contains("Starting event: d", Capture(play, () => events.StartEventOrCategory(events.GetData("e"))));
+            Assert.Matches("Starting event: [abdo]", play.Run("key W"));
+        }
+    }
+
+    static string Capture(Play play, System.Action action) { play.Run(); action(); return play.Run(); }
+}
+
+public class EventPopupTests
+{
+    static string Start(Play play, string id)
+    {
+        Play.Find<cInputManager>()._eventId = id;
+        return play.Run("key E");
+    }
+
+    [Fact]
+    public void ThePopupOffersTheOptionsWhoseRequirementsPassWithTheirHints()
+    {
+        using (var play = new Play())
+        {
+            play.NewGame();
+            string popup = Start(play, "bandits") + play.Run("wait 0.1", "show", "show EventPopup(Clone)");
+            Assert.Contains("Bandits\nMen with clubs block the road.\n[Fight Pursuers -1 km]\n[Pay -2 Coin]\n[Flee Pursuers +2 km]", popup);
+            Assert.Contains("AudioSource: clip=event_danger", popup);
+            Assert.Equal(new[] { "hint_positive", "hint_negative", "hint_negative" },
+                Play.Find<cEventPopup>().GetComponentsInChildren<cButtonEvent>().Select(b => b._hintBG.sprite.name));
+            var anna = cCharacterManager.main.GetMainCharacter();
+            float pursuers = Play.Game.PursuerProgress;
+            play.Run("click Fight Pursuers -1 km", "wait 0.1");
+            Assert.Equal(pursuers - 2, Play.Game.PursuerProgress, 3);
+            Assert.Equal(30, anna.GetResource(ResourceType.INJURY));
+
+            anna.ReceiveProperty("_hurt");
+            Assert.Contains("Game tracks\nFresh tracks lead into the woods.\n[Walk on]\n", Start(play, "hunt") + play.Run("wait 0.1", "show"));
+            Assert.Contains("AudioSource: clip=event_hunt", play.Run("show EventPopup(Clone)"));
+            play.Run("click Walk on", "wait 0.1");
+
+            Assert.Contains("[Continue]", Start(play, "trader") + play.Run("wait 0.1", "show"));
+            Assert.Contains("Image PopupImage: sprite=event_trader", play.Run("show EventPopup(Clone)"));
+            Assert.Contains("Starting merchant: trader", play.Run("click Continue"));
+            play.Run("click Leave", "wait 0.1", "click Continue", "wait 0.1");
+
+            int open = cPopup.openPopups;
+            Start(play, "well_fill");
+            Assert.Equal(open, cPopup.openPopups);
+            Assert.Equal(2, anna.Inventory.GetItemCount("waterskin"));
         }
     }
 }
