@@ -159,3 +159,147 @@ public class EventPopupTests
         }
     }
 }
+
+public class ResultAndRequirementTests
+{
+    static string Start(Play play, string id)
+    {
+        Play.Find<cInputManager>()._eventId = id;
+        return play.Run("key E", "wait 0.1");
+    }
+
+    static int Items(cCharacter c, string id) { return c.Inventory.GetItemCount(id); }
+
+    [Fact]
+    public void ScriptedResultsDoWhatTheirCommandsSay()
+    {
+        using (var play = new Play())
+        {
+            play.NewGame();
+            var game = Play.Game;
+            var characters = cCharacterManager.main;
+            cCharacter anna = characters.GetCharacter("_anna"), ben = characters.GetCharacter("_ben");
+
+            Assert.Contains("Starting event: _stranger_thanks", Start(play, "stranger_join"));
+            var clara = characters.GetCharacter("_clara");
+            Assert.NotNull(clara);
+            play.Run("click Continue", "wait 1.2");
+            Assert.Equal(new[] { 0f, 1.5f, 3f }, new[] { anna, ben, clara }.Select(c => c.transform.localPosition.x).OrderBy(x => x).ToArray());
+            Assert.Equal(3f, anna.transform.localPosition.x);
+
+            play.Run("click Continue", "wait 0.1");
+            Start(play, "_merchantfail");
+            float pursuers = game.PursuerProgress;
+            play.Run("click Continue");
+            Assert.Equal(pursuers + 2, game.PursuerProgress, 3);
+
+            Start(play, "path_shortcut");
+            Assert.Equal(3, game.AvailableShortcuts);
+
+            Start(play, "bandits_pay");
+            Assert.Equal(1, Items(ben, "coin"));
+            Start(play, "doubts");
+            anna.SetResource(ResourceType.DOUBT, 0);
+            play.Run("click Continue");
+            Assert.Equal(1, Items(anna, "coin"));
+            Assert.Equal(15, anna.GetResource(ResourceType.DOUBT));
+            Assert.Equal(110, ben.GetResourceRate(ResourceType.DOUBT));
+
+            Start(play, "storm");
+            ben.SetResource(ResourceType.TIREDNESS, 0);
+            play.Run("click Continue");
+            Assert.Equal(120, game.GetGlobalResourceRate(ResourceType.THIRST));
+            Assert.Equal(20, ben.GetResource(ResourceType.TIREDNESS));
+            anna.SetResource(ResourceType.THIRST, 50);
+            ben.SetResource(ResourceType.THIRST, 60);
+            Start(play, "well_drink");
+            Assert.Equal(10, anna.GetResource(ResourceType.THIRST), 0);
+            Assert.Equal(10, ben.GetResource(ResourceType.THIRST), 0);
+
+            Start(play, "herbalist");
+            anna.SetResource(ResourceType.HUNGER, 80);
+            play.Run("click Continue");
+            Assert.Equal(60, anna.GetResource(ResourceType.HUNGER));
+            Assert.True(ben.HasProperty("brave"));
+            Assert.Equal(90, ben.GetResourceRate(ResourceType.DOUBT));
+            play.Run("wait 0.1");
+
+            Start(play, "farewell");
+            play.Run("click Continue", "wait 2.2");
+            Assert.Null(characters.GetCharacter("_clara"));
+            Assert.Equal(1.5f, anna.transform.localPosition.x);
+
+            anna.Inventory.ReceiveItem("wine");
+            int before = anna.Inventory.List.Concat(ben.Inventory.List).Sum(i => (int)i.value);
+            Start(play, "night_camp");
+            play.Run("click Continue", "wait 0.1");
+            int after = anna.Inventory.List.Concat(ben.Inventory.List).Sum(i => (int)i.value);
+            Assert.InRange(before - after, 1, 3);
+
+            Assert.Contains("Starting merchant: trader", Start(play, "trader") + play.Run("click Continue"));
+        }
+    }
+
+    [Fact]
+    public void RequirementsPassAndFailAsTheirCommandsSay()
+    {
+        using (var play = new Play())
+        {
+            play.NewGame();
+            var ben = cCharacterManager.main.GetCharacter("_ben");
+            cCharacter match = null;
+            bool Check(params string[] requirements) { return cRequirementManager.CheckRequirements(requirements, ref match); }
+
+            Assert.True(Check("level 1", "levelprogress 10", "time morning"));
+            Assert.False(Check("level 2"));
+            Assert.False(Check("levelprogress 50"));
+            Assert.False(Check("time night"));
+            Assert.True(Check("hasitem bread 2", "hasnotitem coin 1", "hasproperty brave", "hascharacter _ben", "hungerupto 50"));
+            Assert.False(Check("hasitem bread 3"));
+            Assert.False(Check("hasnotproperty brave"));
+            Assert.False(Check("hasnotcharacter _ben"));
+            Assert.False(Check("hascharacter _clara"));
+            Assert.False(Check("hungerfrom 50"));
+            Assert.False(Check("each hasitem coin 1"));
+            Assert.True(Check("any hasitem coin 1", "required hasitem coin 3"));
+            Assert.Same(ben, match);
+            Assert.True(Check("group hasitem coin 3"));
+            Assert.False(Check("group hasitem coin 4"));
+            Assert.True(Check("_ben hasitem coin 3", "active hasitem bread 2", "anyinactive hasitem coin 1"));
+            Assert.False(Check("_anna hasitem coin 1"));
+            Assert.False(Check("eachfollower hasproperty brave"));
+            Assert.True(Check("each hasnotproperty _sick"));
+            Assert.True(Check("any hasnotproperty brave"));
+            Assert.Same(ben, match);
+            Assert.True(Check(""));
+        }
+    }
+
+    [Fact]
+    public void TheParserKeepsItsCommandOrderAndMarksBadValuesInvalid()
+    {
+        using (var play = new Play())
+        {
+            cResultManager.EventResult[] Parse(params string[] r) { return cResultManager.StringToStruct(r); }
+            var results = Parse("_next", "newpath", "30:pursuergain 1.5", "eachfollower hungerrate 20", "anyinactive additem bread 2", "_ben maxneed -5",
+                "active thirst% -50", "group removeitem coin 1", "required addproperty _sick 1");
+            Assert.Equal(new[] { "NEWEVENT", "NEWPATH", "PURSUERGAIN", "CHANGERATE", "ADDITEM", "CHANGERESOURCE", "CHANGERESOURCE", "REMOVEITEM", "ADDPROPERTY" },
+                results.Select(r => r.primaryCommand.ToString()));
+            Assert.Equal(new[] { -1, -1, 30, -1, -1, -1, -1, -1, -1 }, results.Select(r => r.probability));
+            Assert.True(results[3].eventTargetFollower && results[4].eventTargetInactive);
+            Assert.Equal(cResultManager.ResultCommand.SPECIFIC, results[5].secondaryCommand);
+            Assert.Equal((int)ResourceType.COUNT_RESOURCES, results[5].intValue);
+            Assert.Equal(1.5f, results[2].floatValue);
+            Assert.All(Parse("pursuergain lots", "locktravelspeed 6", "addshortcut x", "gamestate flying", "additem bread many", "hunger much", "jump 3"),
+                r => Assert.Equal(cResultManager.ResultCommand.INVALID, r.primaryCommand));
+            Assert.Null(Parse(""));
+
+            Assert.True(cRequirementManager.ValidateSyntax(new[] { "level 1", "time night", "each hungerupto 50", "_anna hasproperty brave", "group hasitem coin 2" }));
+            Assert.False(cRequirementManager.ValidateSyntax(new[] { "level one" }));
+            Assert.False(cRequirementManager.ValidateSyntax(new[] { "time noon" }));
+            Assert.False(cRequirementManager.ValidateSyntax(new[] { "_nobody hasitem bread 1" }));
+            Assert.False(cRequirementManager.ValidateSyntax(new[] { "any hasproperty nothing 1" }));
+            Assert.False(cRequirementManager.ValidateSyntax(new[] { "fly high" }));
+        }
+    }
+}
