@@ -209,7 +209,8 @@ namespace Example
         {
             switch (c)
             {
-                case Image i: return "sprite=" + (i.sprite ? i.sprite.name : "none") + " color=" + i.color + " enabled=" + i.enabled;
+                case Image i: return "sprite=" + (i.sprite ? i.sprite.name : "none") + " color=" + i.color + " enabled=" + i.enabled
+                    + (i.transform is RectTransform r ? " size=" + r.sizeDelta : string.Empty);
                 case Text t: return "\"" + t.text + "\" color=" + t.color + " enabled=" + t.enabled;
                 case TextMeshPro t: return "\"" + t.text + "\" color=" + t.color;
                 case SpriteRenderer s: return "sprite=" + (s.sprite ? s.sprite.name : "none") + " color=" + s.color + " enabled=" + s.enabled;
