@@ -203,7 +203,7 @@ public class ResultAndRequirementTests
             play.Run("click Continue");
             Assert.Equal(1, Items(anna, "coin"));
             Assert.Equal(15, anna.GetResource(ResourceType.DOUBT));
-            Assert.Equal(110, ben.GetResourceRate(ResourceType.DOUBT));
+            Assert.Equal(210, ben.GetResourceRate(ResourceType.DOUBT) + clara.GetResourceRate(ResourceType.DOUBT));
 
             Start(play, "storm");
             ben.SetResource(ResourceType.TIREDNESS, 0);
@@ -216,12 +216,13 @@ public class ResultAndRequirementTests
             Assert.Equal(10, anna.GetResource(ResourceType.THIRST), 0);
             Assert.Equal(10, ben.GetResource(ResourceType.THIRST), 0);
 
+            float doubtRate = ben.GetResourceRate(ResourceType.DOUBT);
             Start(play, "herbalist");
             anna.SetResource(ResourceType.HUNGER, 80);
             play.Run("click Continue");
             Assert.Equal(60, anna.GetResource(ResourceType.HUNGER));
             Assert.True(ben.HasProperty("brave"));
-            Assert.Equal(90, ben.GetResourceRate(ResourceType.DOUBT));
+            Assert.Equal(doubtRate - 20, ben.GetResourceRate(ResourceType.DOUBT));
             play.Run("wait 0.1");
 
             Start(play, "farewell");

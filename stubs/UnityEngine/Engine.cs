@@ -366,6 +366,12 @@ namespace UnityEngine
                 }
                 return list;
             }
+            if (type.IsSerializable && !type.IsAbstract)
+            {
+                object copy = Activator.CreateInstance(type, true);
+                CopyFields(value, copy, map);
+                return copy;
+            }
             return Skip;
         }
     }
