@@ -115,4 +115,92 @@ public class PartyTests
             Assert.Contains(Object.FindObjectsOfType<cDraggableItem>(), d => d.Item.id == "waterskin");
         }
     }
+
+    static cDraggableItem Flower() { return Object.FindObjectsOfType<cDraggableItem>().FirstOrDefault(d => d.name == "FlowerItem(Clone)"); }
+
+    [Fact]
+    public void FlowersAppearOnTheWayAndArePickedGivenOrMissed()
+    {
+        using (var play = new Play())
+        {
+            play.NewGame();
+            float start = Play.Game._travelProgress;
+            play.Travel(10, () => Flower() != null);
+            Assert.InRange(Play.Game._travelProgress - start, 9, 15.3f);
+            var flower = Flower();
+            Assert.InRange(flower.transform.position.x, 8.9f, 9.1f);
+            play.Run("wait 0.5");
+            Assert.InRange(flower.transform.position.x, 3.9f, 4.1f);
+            string item = flower.Item.id;
+            int held = Anna.Inventory.GetItemCount(item);
+            play.Run("click FlowerItem(Clone)", "wait 0.1");
+            Assert.Equal(held + 1, Anna.Inventory.GetItemCount(item));
+            Assert.False(flower);
+
+            play.Travel(15, () => Flower() != null);
+            flower = Flower();
+            play.Run("wait 0.5", "drag FlowerItem(Clone) nothing", "wait 0.6");
+            Assert.True(flower);
+            Assert.InRange(Camera.main.WorldToScreenPoint(flower.transform.position).x, 1100, 1536);
+            item = flower.Item.id;
+            held = Ben.Inventory.GetItemCount(item);
+            play.Run("drag FlowerItem(Clone) Character(Clone)#2", "wait 0.1");
+            Assert.Equal(held + 1, Ben.Inventory.GetItemCount(item));
+
+            play.Travel(15, () => Flower() != null);
+            flower = Flower();
+            float last = 0;
+            for (int i = 0; i < 100 && flower; i++)
+            {
+                last = flower.transform.position.x;
+                play.Travel(0.1f);
+            }
+            Assert.False(flower);
+            Assert.InRange(last, -9.6f, -8);
+        }
+    }
+
+    [Fact]
+    public void TheMerchantTradesByTheValueOfTheOffer()
+    {
+        using (var play = new Play())
+        {
+            play.NewGame();
+            Play.Find<cInputManager>()._eventId = "trader";
+            string goods = play.Run("key E", "wait 0.1", "click Continue", "wait 0.1", "show");
+            Assert.Contains("Trader\nWhat will it be?\n[Trade]\n[Leave]\nAmulet\n0/1\nBandage\n0/2\nBread\n0/3\n0%", goods);
+
+            string offer = play.Run("click GoodsSlot3", "click GoodsSlot1", "show MerchantPopup(Clone)");
+            Assert.Contains("Text MerchantGoods/MerchantGoodsDisplay/GoodsSlot3/Count: \"1/3\"", offer);
+            Assert.Contains("Text MerchantOffer/MerchantOfferDisplay/OfferSlot1/ItemLabel: \"Amulet\"", offer);
+            Assert.Contains("Text MerchantOffer/MerchantOfferDisplay/OfferSlot2/ItemLabel: \"Bread\"", offer);
+            Assert.DoesNotContain("OfferSlot1/ItemLabel: \"Amulet\"", play.Run("click GoodsSlot1", "show MerchantPopup(Clone)"));
+
+            play.Run("click Slot1", "wait 0.1");
+            Assert.Equal(1, Anna.Inventory.GetItemCount("bread"));
+            Assert.Contains("Text Happiness: \"33%\"", play.Run("show MerchantPopup(Clone)"));
+            Assert.Contains("size=(66.", play.Run("show HappinessBar"));
+            play.Run("click PlayerOfferSlot1", "wait 0.1");
+            Assert.Equal(2, Anna.Inventory.GetItemCount("bread"));
+            Anna.Inventory.ReceiveItem("wine");
+            Ben.Inventory.ReceiveItem("wine");
+            play.Run("click Slot3", "wait 0.1");
+            Assert.Contains("Text Happiness: \"100%\"", play.Run("show MerchantPopup(Clone)"));
+            Assert.Contains("Starting event: _merchantsuccess", play.Run("click Trade"));
+            Assert.Equal(0, Anna.Inventory.GetItemCount("wine"));
+            Assert.Equal(3, Anna.Inventory.GetItemCount("bread"));
+            play.Run("wait 0.1", "click Continue", "wait 0.1");
+
+            play.Run("key E", "wait 0.1", "click Continue", "wait 0.1", "click GoodsSlot2", "click Character(Clone)#2", "click Slot1", "wait 0.1");
+            Assert.Contains("Text Happiness: \"0%\"", play.Run("show MerchantPopup(Clone)"));
+            string refused = "";
+            while (!refused.Contains("_merchantfail\n")) refused += play.Run("click Trade", "wait 0.1", "click Continue", "wait 0.1");
+            Assert.Equal(3, Ben.Inventory.GetItemCount("coin"));
+            Assert.Equal(0, Ben.Inventory.GetItemCount("bandage"));
+
+            play.Run("key E", "wait 0.1", "click Continue", "wait 0.1", "click Slot1", "wait 0.1");
+            Assert.Contains("Starting event: _merchantcancel", play.Run("click Leave"));
+            Assert.Equal(3, Ben.Inventory.GetItemCount("coin"));
+        }
+    }
 }
