@@ -103,13 +103,24 @@ namespace Example
             return p.x >= -1 && p.x <= Screen.width + 1 && p.y >= -1 && p.y <= Screen.height + 1;
         }
 
-        /// <summary>The active object with that name, or the button with that label; "name#2" takes the second.</summary>
+        /// <summary>The active object with that name, or the button with that label, on screen and on top first; "name#2" takes the second.</summary>
         public static GameObject Find(string name)
         {
             int index = 1, hash = name.LastIndexOf('#');
             if (hash > 0 && int.TryParse(name.Substring(hash + 1), out index)) name = name.Substring(0, hash);
-            var found = Active().Where(g => g.name == name || g.GetComponent<Button>() != null && Label(g) == name).OrderBy(g => Visible(g) ? 0 : 1).ToList();
+            var all = Active().ToList();
+            var roots = all.Where(g => g.transform.parent == null).ToList();
+            // Visible ones first, and of those the newest root (the popup on top) first.
+            var found = all.Where(g => g.name == name || g.GetComponent<Button>() != null && Label(g) == name)
+                .OrderBy(g => Visible(g) ? 0 : 1).ThenByDescending(g => roots.IndexOf(Root(g))).ToList();
             return found.Count >= index ? found[index - 1] : null;
+        }
+
+        static GameObject Root(GameObject g)
+        {
+            var t = g.transform;
+            while (t.parent != null) t = t.parent;
+            return t.gameObject;
         }
 
         // ---- input -------------------------------------------------------------------------------

@@ -72,8 +72,8 @@ public class cGSFUDataLoader
                 break;
 
             case DataState.LOADING:
-                if (!_dataCallback.ContainsKey(worksheetName))
-                    _dataCallback.Add(worksheetName, OnUpdate);
+                // The latest request wins: a manager that loads again has replaced its loader.
+                _dataCallback[worksheetName] = OnUpdate;
                 break;
 
             case DataState.READY:

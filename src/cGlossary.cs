@@ -172,7 +172,7 @@ public class cGlossary : MonoBehaviour
             Destroy(t.gameObject);
         }
 
-        _containerDetails.GetComponentInChildren<ScrollRect>().verticalNormalizedPosition = 0;
+        _containerDetails.GetComponentInChildren<ScrollRect>(true).verticalNormalizedPosition = 0;
 
         List<ItemData> items = cItemManager.main.GetAllData();
         foreach (var element in items)

@@ -176,6 +176,7 @@ public class ResultAndRequirementTests
         using (var play = new Play())
         {
             play.NewGame();
+            play.Run("click SpeedREST");
             var game = Play.Game;
             var characters = cCharacterManager.main;
             cCharacter anna = characters.GetCharacter("_anna"), ben = characters.GetCharacter("_ben");

@@ -71,10 +71,17 @@ namespace UnityEngine
         }
     }
 
-    public class AudioSource : Behaviour
+    public class AudioSource : MonoBehaviour
     {
-        public AudioClip clip;
+        AudioClip _clip;
+        public bool playOnAwake = true;
         public float volume = 1;
+
+        /// <summary>A new clip stops the one playing, as in Unity.</summary>
+        public AudioClip clip { get { return _clip; } set { _clip = value; isPlaying = false; } }
+
+        void Awake() { if (playOnAwake) Play(); }
+
         public bool isPlaying { get; private set; }
         /// <summary>Stand-in state: the last one-shot, how many were played, when the clip is scheduled.</summary>
         public AudioClip lastOneShot { get; private set; }
