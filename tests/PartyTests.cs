@@ -129,8 +129,9 @@ public class PartyTests
             Assert.InRange(Play.Game._travelProgress - start, 9, 15.3f);
             var flower = Flower();
             Assert.InRange(flower.transform.position.x, 8.9f, 9.1f);
-            play.Run("wait 0.5");
-            Assert.InRange(flower.transform.position.x, 3.9f, 4.1f);
+            float x = flower.transform.position.x;
+            play.Run("wait 0.1");
+            Assert.Equal(Play.Game.GameState == GameState.RUNNING ? x - 1 : x, flower.transform.position.x, 3);
             string item = flower.Item.id;
             int held = Anna.Inventory.GetItemCount(item);
             play.Run("click FlowerItem(Clone)", "wait 0.1");

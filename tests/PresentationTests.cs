@@ -111,4 +111,109 @@ public class PresentationTests
             Assert.Equal("item_wine", image.sprite.texture.name);
         }
     }
+
+    static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+
+    [Fact]
+    public void StateAndSpeedDriveTheScenery()
+    {
+        using (var play = new Play())
+        {
+            play.Run("wait 2");
+            Transform pursuers = GameObject.Find("Pursuers").transform, camp = GameObject.Find("Camp").transform, bird = GameObject.Find("Bird").transform;
+            Assert.Equal(-17, pursuers.position.x, 3);
+            Assert.Equal(-7, camp.position.y, 3);
+            Assert.Equal(1, Get<SpriteRenderer>("Fog").color.a, 3);
+            Assert.Equal(0, Get<Light>("Sun").intensity);
+            Assert.Equal(0, Get<ParticleSystem>("Dust").main.startSpeed.constant);
+            Assert.Equal(Color.gray, Get<Image>("TravelMarker").color);
+            Vector3 resting = bird.position;
+            play.Run("wait 0.5");
+            Assert.Equal(resting, bird.position);
+
+            play.NewGame();
+            play.Run("wait 1.2");
+            Assert.Equal(-7, pursuers.position.x, 3);
+            Assert.Equal(0, Get<SpriteRenderer>("Fog").color.a, 3);
+            Assert.Equal(Color.white, Get<Image>("TravelMarker").color);
+            Assert.InRange(Get<Light>("Sun").intensity, 0.9f, 1.1f);
+            Assert.Equal(3, Get<ParticleSystem>("Dust").main.startSpeed.constant);
+            Assert.NotEqual(resting, bird.position);
+
+            play.Run("click SpeedFAST", "wait 0.1");
+            Assert.Equal(8, Get<ParticleSystem>("Dust").main.startSpeed.constant);
+            play.Run("click SpeedSLOW", "wait 1.1");
+            Assert.Equal(1, Get<ParticleSystem>("Dust").main.startSpeed.constant);
+            Assert.InRange(Get<Light>("Sun").intensity, 0.45f, 0.6f);
+            play.Run("click SpeedREST", "wait 1.1");
+            Assert.Equal(-2, camp.position.y, 3);
+            Assert.Equal(0, Get<ParticleSystem>("Dust").main.startSpeed.constant);
+            resting = bird.position;
+            play.Run("wait 0.3");
+            Assert.Equal(resting, bird.position);
+            Play.Game.AddPursuerGain(Play.Game.GetPursuerDistance() - 2.5f);
+            play.Run("wait 0.1");
+            Assert.Equal(0.6f, Get<Light>("Sun").color.g, 1);
+        }
+    }
+
+    [Fact]
+    public void ProgressDrivesTheTrackTheMarkersAndTheLandscape()
+    {
+        using (var play = new Play())
+        {
+            var alpha = Enumerable.Range(0, 40).Select(_ => { play.Run("wait 0.1"); return Get<Image>("Logo").color.a; }).ToList();
+            Assert.Equal(0, alpha.Last());
+            Assert.Equal(1, alpha.Max());
+            play.NewGame();
+            var game = Play.Game;
+            float gap = game._travelProgress - game.PursuerProgress;
+            Assert.Equal(-20 * gap, GameObject.Find("PursuerPOSITION").transform.localPosition.x, 1);
+            Assert.Equal(100 * (1 - gap / 20), ((RectTransform)GameObject.Find("PursuerGROW").transform).sizeDelta.x, 1);
+            Assert.Equal(100 * gap / 20, ((RectTransform)GameObject.Find("PursuerSHRINK").transform).sizeDelta.x, 1);
+            Assert.Equal(GameObject.Find("Track").transform.position, GameObject.Find("TravelMarker").transform.position);
+            Assert.Equal(Camera.main.WorldToScreenPoint(GameObject.Find("Party").transform.position + new Vector3(0, 4, 0)), GameObject.Find("PartyLabel").transform.position);
+            Assert.Equal(400, GameObject.Find("GoalMarker").transform.localPosition.x);
+            int tenths = Mathf.CeilToInt(gap * 5);
+            Assert.Contains("\"" + tenths / 10 + "." + tenths % 10 + "\"", play.Run("show PursuerMarker"));
+
+            var hills = GameObject.Find("Hills");
+            Assert.True(Object.FindObjectsOfType<cParallaxMovement>().Length > 1);
+            float x = hills.transform.position.x;
+            play.Run("click SpeedFAST", "wait 0.5");
+            Assert.Equal(x - 4, hills.transform.position.x, 3);
+
+            game.AddPursuerGain(1);
+            play.Run("wait 0.5");
+            Assert.InRange(GameObject.Find("PursuerMarker").transform.localScale.x, 1.05f, 1.2f);
+            game._travelProgress = 90;
+            play.Run("wait 0.1");
+            Assert.InRange(GameObject.Find("GoalMarker").transform.localPosition.x, 190, 200);
+
+            play.Travel(5, () => !hills);
+            Assert.False(hills);
+            Assert.All(Object.FindObjectsOfType<cParallaxMovement>(), p => Assert.True(Camera.main.WorldToScreenPoint(p.transform.position).x > -100));
+        }
+    }
+
+    [Fact]
+    public void DebugKeysScreenshotsSleepAndVersion()
+    {
+        System.Environment.SetEnvironmentVariable("STUB_VERSION", "2.3");
+        using (var play = new Play())
+        {
+            System.Environment.SetEnvironmentVariable("STUB_VERSION", null);
+            Assert.Equal("2.3", GameObject.Find("Version").GetComponent<Text>().text);
+            Assert.Equal(-1, Screen.sleepTimeout);
+            play.NewGame();
+            Assert.Contains("Caught!", play.Run("key F13", "show"));
+            Assert.Contains("Stage reached", play.Run("key F14", "show"));
+            Assert.Equal(2, cSavegameManager.main.LoadCurrentSavegame().levelNumber);
+            play.Run("key P", "key P", "key P");
+            var shots = Directory.GetFiles(play.Folder, "*Capture.png").Select(Path.GetFileName).OrderBy(n => n).ToList();
+            Assert.Equal(3, shots.Count);
+            Assert.Matches("^\\d{4}-\\d\\d-\\d\\d \\d\\d-\\d\\d-\\d\\d(-[23])? Capture.png$", shots[0]);
+        }
+        Assert.Equal(-2, Screen.sleepTimeout);
+    }
 }
