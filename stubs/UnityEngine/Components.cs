@@ -89,7 +89,6 @@ namespace UnityEngine
         public double scheduledTime { get; private set; }
 
         public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
         public void PlayScheduled(double time) { scheduledTime = time; Play(); }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1) { lastOneShot = clip; oneShotCount++; }
     }

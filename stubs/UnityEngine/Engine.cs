@@ -48,7 +48,6 @@ namespace UnityEngine
             frameCount++;
             time += deltaTime;
             Time.deltaTime = Time.unscaledDeltaTime = deltaTime;
-            Time.time = (float)time;
             foreach (var mb in _behaviours.ToList())
                 if (!mb._destroyed && !mb._started && mb._awoken && mb.isActiveAndEnabled) { mb._started = true; Call(mb, "Start"); }
             foreach (var mb in _behaviours.ToList())

@@ -24,7 +24,6 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate call) { _runtime.Add(call); }
         protected void Remove(Delegate call) { _runtime.Remove(call); }
-        public void RemoveAllListeners() { _runtime.Clear(); }
 
         protected void Call(params object[] args)
         {

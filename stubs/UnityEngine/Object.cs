@@ -140,7 +140,6 @@ namespace UnityEngine
         public Transform transform { get { return _go.transform; } }
 
         public T GetComponent<T>() { return _go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _go.GetComponent(type); }
         public T[] GetComponents<T>() { return _go.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return _go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _go.GetComponentsInChildren<T>(includeInactive); }
@@ -170,7 +169,6 @@ namespace UnityEngine
         [NonSerialized] internal bool _awoken, _started, _onEnabled;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     public class Transform : Component, IEnumerable
@@ -216,7 +214,6 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers) { localEulerAngles += eulers; }
 
-        public int childCount { get { return _children.Count; } }
         public Transform GetChild(int index) { return _children[index]; }
         public Transform Find(string name) { return _children.FirstOrDefault(c => c.gameObject._name == name); }
         public IEnumerator GetEnumerator() { return _children.ToList().GetEnumerator(); }

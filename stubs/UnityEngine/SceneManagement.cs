@@ -19,7 +19,6 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Engine.LoadAsync(sceneBuildIndex); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.LoadAsync(Engine.SceneIndex(sceneName)); }
-        public static Scene GetActiveScene() { return Engine.activeScene; }
 
         internal static void OnLoaded(Scene scene) { sceneLoaded?.Invoke(scene, LoadSceneMode.Single); }
     }
