@@ -209,11 +209,39 @@ public class PresentationTests
             Assert.Contains("Caught!", play.Run("key F13", "show"));
             Assert.Contains("Stage reached", play.Run("key F14", "show"));
             Assert.Equal(2, cSavegameManager.main.LoadCurrentSavegame().levelNumber);
+            var anna = cCharacterManager.main.GetCharacter("_anna");
+            play.Run("click Continue", "click SpeedREST");
+            for (int i = 0; i < 7; i++)
+            {
+                anna.SetResource(i, 50);
+                play.Run("key Alpha" + (i + 1));
+                Assert.Equal(60, anna.GetResource(i), 0);
+                play.Run("key LeftShift+Alpha" + (i + 1));
+                Assert.Equal(50, anna.GetResource(i), 0);
+            }
             play.Run("key P", "key P", "key P");
             var shots = Directory.GetFiles(play.Folder, "*Capture.png").Select(Path.GetFileName).OrderBy(n => n).ToList();
             Assert.Equal(3, shots.Count);
             Assert.Matches("^\\d{4}-\\d\\d-\\d\\d \\d\\d-\\d\\d-\\d\\d(-[23])? Capture.png$", shots[0]);
         }
         Assert.Equal(-2, Screen.sleepTimeout);
+    }
+
+    [Fact]
+    public void TheReloadKeyLoadsTheSheetsAgain()
+    {
+        string sheets = null;
+        using (var play = new Play())
+        {
+            play.NewGame();
+            sheets = Play.ServeSheets(dir => { });
+            System.IO.File.WriteAllText(Path.Combine(sheets, "strings.json"),
+                System.IO.File.ReadAllText(Path.Combine(sheets, "strings.json")).Replace("\"value_en\": \"Resume\"", "\"value_en\": \"Go on\""));
+            string reload = play.Run("key R", "wait 1.5", "show");
+            Assert.Contains("Setting game state: LOADING", reload);
+            Assert.Contains("Setting game state: MENU", reload);
+            Assert.Equal("Go on", cLocalizationManager.main.GetStrings("_menu_resume")[0]);
+            Assert.DoesNotContain("Exception", reload);
+        }
     }
 }
