@@ -81,6 +81,7 @@ public class LevelTests
             Assert.Equal(2, Play.Game.LevelNumber);
             string second = play.Travel(120, () => Play.Game.GameState == GameState.OUTRO);
             Assert.Contains("Starting event: _endlevel2", second + play.Run("wait 0.1"));
+            Assert.DoesNotContain("Exception", first + second);
             Assert.Contains("[Credits]", play.Run("click Continue", "wait 0.2", "show"));
             Assert.Contains("End credits started", play.Run("click Credits", "wait 0.2"));
             Assert.Contains("Ende", play.Run("key L", "wait 2", "show"));
