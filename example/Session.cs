@@ -51,19 +51,28 @@ namespace Example
         {
             string[] words = line.Trim().Split(' ', 2);
             string arg = words.Length > 1 ? words[1].Trim() : string.Empty;
+            const string usage = "Commands: wait <seconds>, click <name or label>, drag <from> <to|nothing>, key <KeyCode>[+<KeyCode>], show [<name>]";
+            float seconds;
             switch (words[0])
             {
                 case "": break;
-                case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+                case "wait":
+                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Wait(seconds);
+                    else _out.WriteLine(usage);
+                    break;
                 case "click": Use(arg, Click); break;
                 case "drag":
                     int split = arg.LastIndexOf(' ');
                     string to = split < 0 ? "nothing" : arg.Substring(split + 1);
-                    Use(split < 0 ? arg : arg.Substring(0, split), from => Drag(from, to == "nothing" ? null : Find(to)));
+                    Use(split < 0 ? arg : arg.Substring(0, split), from =>
+                    {
+                        if (to == "nothing") Drag(from, null);
+                        else Use(to, target => Drag(from, target));
+                    });
                     break;
                 case "key": Key(arg); break;
                 case "show": if (arg.Length == 0) Show(); else Use(arg, Show); break;
-                default: _out.WriteLine("Commands: wait <seconds>, click <name or label>, drag <from> <to|nothing>, key <KeyCode>[+<KeyCode>], show [<name>]"); break;
+                default: _out.WriteLine(usage); break;
             }
         }
 
@@ -170,7 +179,12 @@ namespace Example
         /// <summary>Presses and releases a key, holding the ones before "+" meanwhile.</summary>
         void Key(string keys)
         {
-            var codes = keys.Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToList();
+            var codes = new List<KeyCode>();
+            foreach (var k in keys.Split('+'))
+            {
+                if (!Enum.TryParse(k, true, out KeyCode code)) { _out.WriteLine("No key is called \"" + k + "\"."); return; }
+                codes.Add(code);
+            }
             foreach (var k in codes) Input.SetKey(k, true);
             Wait(FrameTime);
             Input.SetKey(codes.Last(), false);
