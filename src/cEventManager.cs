@@ -69,9 +69,8 @@ public class cEventManager : cDataManager<EventData>
     {
         foreach (EventData data in _disabledEvents)
         {
-            // Add throws if the id is already back in _data, so an event must never sit in both
-            // places.
-            _data.Add(data.id, data);
+            // A reload of the sheets may already have put the id back in _data.
+            _data[data.id] = data;
         }
         _disabledEvents.Clear();
     }
@@ -89,7 +88,7 @@ public class cEventManager : cDataManager<EventData>
         int index = _disabledEventsTemp.FindIndex(ev => ev.id.Equals(id));
         if (index >= 0)
         {
-            _data.Add(id, _disabledEventsTemp[index]);
+            _data[id] = _disabledEventsTemp[index];
             _disabledEventsTemp.RemoveAt(index);
         }
     }
@@ -98,7 +97,7 @@ public class cEventManager : cDataManager<EventData>
     {
         foreach (EventData data in _disabledEventsTemp)
         {
-            _data.Add(data.id, data);
+            _data[data.id] = data;
         }
         _disabledEventsTemp.Clear();
     }

@@ -237,6 +237,7 @@ public class PresentationTests
             sheets = Play.ServeSheets(dir => { });
             System.IO.File.WriteAllText(Path.Combine(sheets, "strings.json"),
                 System.IO.File.ReadAllText(Path.Combine(sheets, "strings.json")).Replace("\"value_en\": \"Resume\"", "\"value_en\": \"Go on\""));
+            cEventManager.main.DisabledEvents = new System.Collections.Generic.List<string> { "stranger" };
             string reload = play.Run("key R", "wait 1.5", "show");
             Assert.Contains("Setting game state: LOADING", reload);
             Assert.Contains("Setting game state: MENU", reload);
