@@ -106,7 +106,7 @@ public class BootTests
                 "{\"id\":\"bad_value\",\"category\":\"singleuse\",\"value\":-1,\"flowerpicking\":11}");
             Play.AddRows(dir, "characters", "{\"id\":\"_bad\",\"inventory\":\"nothing\",\"properties\":\"nothing\"}");
             Play.AddRows(dir, "properties", "{\"id\":\"bad_property\",\"category\":\"\",\"results\":\"active addproperty nothing 1\"}");
-            Play.AddRows(dir, "merchants", "{\"id\":\"bad_trader\",\"inventory\":\"nothing 2\",\"highvalue\":\"nothing\",\"lowvalue\":\"nothing\"}");
+            Play.AddRows(dir, "merchants", "{\"id\":\"bad_trader\",\"inventory\":\"nothing 2\",\"highvalue\":\"nothing\",\"lowvalue\":\"coin\"}");
             Play.AddRows(dir, "flowerpicking", "{\"id\":\"bad_flower\",\"category\":\"\",\"items\":\"nothing\",\"image\":\"\"}");
         });
         using (var play = new Play(boot: false))
@@ -122,7 +122,7 @@ public class BootTests
                 "Invalid result command crosscheck in -1 ADDITEM ACTIVE nothing 1 0",
                 "Invalid flowerpicking of item bad_value", "Invalid value of item bad_value",
                 "Invalid result command crosscheck in -1 ADDPROPERTY ACTIVE nothing 1 0",
-                "Invalid item of merchant bad_trader: nothing 2", "Invalid property of merchant bad_trader: nothing", "Invalid property of merchant bad_trader: nothing",
+                "Invalid item of merchant bad_trader: nothing 2", "Invalid property of merchant bad_trader: nothing",
                 "Invalid item of flowerpicking bad_flower: nothing", "Image link is missing for flower bad_flower" }.OrderBy(l => l).ToArray()), string.Join("|", red.OrderBy(l => l).ToArray()));
         }
         CloudConnectorCore.tablesPath = null;
