@@ -7,13 +7,6 @@ using Xunit;
 /// <summary>Events on the road: scheduling and markers, the pick, popups, results and requirements.</summary>
 public class EventTests
 {
-    /// <summary>Starts an event the way the debug key E does.</summary>
-    static string Start(Play play, string id)
-    {
-        Play.Find<cInputManager>()._eventId = id;
-        return play.Run("key E");
-    }
-
     static List<cEventMarker> Markers() { return Object.FindObjectsOfType<cEventMarker>().ToList(); }
     static bool Revealed(cEventMarker m) { return m.transform.Find("Icon").GetComponent<Image>().sprite.name != "icon_unknown"; }
 
@@ -50,7 +43,7 @@ public class EventTests
             Assert.InRange(rebuilt[0] - from - 10, 7, 13.5f);
             Assert.DoesNotContain(positions, p => rebuilt.Contains(p));
             play.Run("wait 0.1");
-            Start(play, "path_new");
+            play.StartEvent("path_new");
             var renewed = game.EventList.Skip(game.NextEventIndex).Select(e => e.position).ToList();
             Assert.DoesNotContain(rebuilt, p => renewed.Contains(p));
             List<cEventMarker> near = null;
@@ -58,7 +51,7 @@ public class EventTests
             play.Run("wait 0.1");
             Assert.Equal(2, near.Count);
             Assert.Single(near, Revealed);
-            Start(play, "path_known");
+            play.StartEvent("path_known");
             Assert.All(near, m => Assert.True(Revealed(m)));
         }
     }
@@ -119,19 +112,13 @@ public class EventPickTests
 
 public class EventPopupTests
 {
-    static string Start(Play play, string id)
-    {
-        Play.Find<cInputManager>()._eventId = id;
-        return play.Run("key E");
-    }
-
     [Fact]
     public void ThePopupOffersTheOptionsWhoseRequirementsPassWithTheirHints()
     {
         using (var play = new Play())
         {
             play.NewGame();
-            string popup = Start(play, "bandits") + play.Run("wait 0.1", "show", "show EventPopup(Clone)");
+            string popup = play.StartEvent("bandits") + play.Run("wait 0.1", "show", "show EventPopup(Clone)");
             Assert.Contains("Bandits\nMen with clubs block the road.\n[Fight Pursuers -1 km]\n[Pay -2 Coin]\n[Flee Pursuers +2 km]", popup);
             Assert.Contains("AudioSource: clip=event_danger", popup);
             Assert.Equal(new[] { "hint_positive", "hint_negative", "hint_negative" },
@@ -143,17 +130,17 @@ public class EventPopupTests
             Assert.Equal(30, anna.GetResource(ResourceType.INJURY));
 
             anna.ReceiveProperty("_hurt");
-            Assert.Contains("Game tracks\nFresh tracks lead into the woods.\n[Walk on]\n", Start(play, "hunt") + play.Run("wait 0.1", "show"));
+            Assert.Contains("Game tracks\nFresh tracks lead into the woods.\n[Walk on]\n", play.StartEvent("hunt") + play.Run("wait 0.1", "show"));
             Assert.Contains("AudioSource: clip=event_hunt", play.Run("show EventPopup(Clone)"));
             play.Run("click Walk on", "wait 0.1");
 
-            Assert.Contains("[Continue]", Start(play, "trader") + play.Run("wait 0.1", "show"));
+            Assert.Contains("[Continue]", play.StartEvent("trader") + play.Run("wait 0.1", "show"));
             Assert.Contains("Image PopupImage: sprite=event_trader", play.Run("show EventPopup(Clone)"));
             Assert.Contains("Starting merchant: trader", play.Run("click Continue"));
             play.Run("click Leave", "wait 0.1", "click Continue", "wait 0.1");
 
             int open = cPopup.openPopups;
-            Start(play, "well_fill");
+            play.StartEvent("well_fill");
             Assert.Equal(open, cPopup.openPopups);
             Assert.Equal(2, anna.Inventory.GetItemCount("waterskin"));
         }
@@ -162,12 +149,6 @@ public class EventPopupTests
 
 public class ResultAndRequirementTests
 {
-    static string Start(Play play, string id)
-    {
-        Play.Find<cInputManager>()._eventId = id;
-        return play.Run("key E", "wait 0.1");
-    }
-
     static int Items(cCharacter c, string id) { return c.Inventory.GetItemCount(id); }
 
     [Fact]
@@ -181,7 +162,7 @@ public class ResultAndRequirementTests
             var characters = cCharacterManager.main;
             cCharacter anna = characters.GetCharacter("_anna"), ben = characters.GetCharacter("_ben");
 
-            Assert.Contains("Starting event: _stranger_thanks", Start(play, "stranger_join"));
+            Assert.Contains("Starting event: _stranger_thanks", play.StartEvent("stranger_join", "wait 0.1"));
             var clara = characters.GetCharacter("_clara");
             Assert.NotNull(clara);
             play.Run("click Continue", "wait 1.2");
@@ -189,36 +170,36 @@ public class ResultAndRequirementTests
             Assert.Equal(3f, anna.transform.localPosition.x);
 
             play.Run("click Continue", "wait 0.1");
-            Start(play, "_merchantfail");
+            play.StartEvent("_merchantfail", "wait 0.1");
             float pursuers = game.PursuerProgress;
             play.Run("click Continue");
             Assert.Equal(pursuers + 2, game.PursuerProgress, 3);
 
-            Start(play, "path_shortcut");
+            play.StartEvent("path_shortcut", "wait 0.1");
             Assert.Equal(3, game.AvailableShortcuts);
 
-            Start(play, "bandits_pay");
+            play.StartEvent("bandits_pay", "wait 0.1");
             Assert.Equal(1, Items(ben, "coin"));
-            Start(play, "doubts");
+            play.StartEvent("doubts", "wait 0.1");
             anna.SetResource(ResourceType.DOUBT, 0);
             play.Run("click Continue");
             Assert.Equal(1, Items(anna, "coin"));
             Assert.Equal(15, anna.GetResource(ResourceType.DOUBT));
             Assert.Equal(210, ben.GetResourceRate(ResourceType.DOUBT) + clara.GetResourceRate(ResourceType.DOUBT));
 
-            Start(play, "storm");
+            play.StartEvent("storm", "wait 0.1");
             ben.SetResource(ResourceType.TIREDNESS, 0);
             play.Run("click Continue");
             Assert.Equal(120, game.GetGlobalResourceRate(ResourceType.THIRST));
             Assert.Equal(20, ben.GetResource(ResourceType.TIREDNESS));
             anna.SetResource(ResourceType.THIRST, 50);
             ben.SetResource(ResourceType.THIRST, 60);
-            Start(play, "well_drink");
+            play.StartEvent("well_drink", "wait 0.1");
             Assert.Equal(10, anna.GetResource(ResourceType.THIRST), 0);
             Assert.Equal(10, ben.GetResource(ResourceType.THIRST), 0);
 
             float doubtRate = ben.GetResourceRate(ResourceType.DOUBT);
-            Start(play, "herbalist");
+            play.StartEvent("herbalist", "wait 0.1");
             anna.SetResource(ResourceType.HUNGER, 80);
             play.Run("click Continue");
             Assert.Equal(60, anna.GetResource(ResourceType.HUNGER));
@@ -226,19 +207,19 @@ public class ResultAndRequirementTests
             Assert.Equal(doubtRate - 20, ben.GetResourceRate(ResourceType.DOUBT));
             play.Run("wait 0.1");
 
-            Start(play, "farewell");
+            play.StartEvent("farewell", "wait 0.1");
             play.Run("click Continue", "wait 2.2");
             Assert.Null(characters.GetCharacter("_clara"));
             Assert.Equal(1.5f, anna.transform.localPosition.x);
 
             anna.Inventory.ReceiveItem("wine");
             int before = anna.Inventory.List.Concat(ben.Inventory.List).Sum(i => (int)i.value);
-            Start(play, "night_camp");
+            play.StartEvent("night_camp", "wait 0.1");
             play.Run("click Continue", "wait 0.1");
             int after = anna.Inventory.List.Concat(ben.Inventory.List).Sum(i => (int)i.value);
             Assert.InRange(before - after, 1, 3);
 
-            Assert.Contains("Starting merchant: trader", Start(play, "trader") + play.Run("click Continue"));
+            Assert.Contains("Starting merchant: trader", play.StartEvent("trader", "wait 0.1") + play.Run("click Continue"));
         }
     }
 

@@ -40,8 +40,7 @@ public class LevelTests
             play.Run("wait 1");
             Assert.Equal(travel + 2, Play.Game._travelProgress, 3);
             Assert.Equal(pursuers + 0.5f, Play.Game.PursuerProgress, 3);
-            Play.Find<cInputManager>()._eventId = "crossroads";
-            play.Run("key E", "wait 0.1");
+            play.StartEvent("crossroads", "wait 0.1");
             travel = Play.Game._travelProgress;
             play.Run("wait 1");
             Assert.Equal(GameState.POPUP, Play.Game.GameState);
@@ -113,8 +112,7 @@ public class LevelTests
             play.Run("key LeftShift+Alpha4", "key LeftShift+Alpha4", "key LeftShift+Alpha4", "key LeftShift+Alpha4", "key LeftShift+Alpha4",
                 "key LeftShift+Alpha4", "key LeftShift+Alpha4", "key LeftShift+Alpha4", "wait 0.1");
             Assert.True(Play.Game.IsSpeedAllowed(TravelSpeed.FAST));
-            Play.Find<cInputManager>()._eventId = "bandits_flee";
-            play.Run("key E", "wait 0.1");
+            play.StartEvent("bandits_flee", "wait 0.1");
             Assert.False(Play.Game.IsSpeedAllowed(TravelSpeed.FAST));
             Assert.True(Play.Game.IsSpeedAllowed(TravelSpeed.NORMAL));
         }

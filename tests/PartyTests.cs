@@ -82,8 +82,7 @@ public class PartyTests
             Assert.Contains("oneShot=interaction_use01", used);
             Assert.Contains("plays=1", used);
 
-            Play.Find<cInputManager>()._eventId = "bandits";
-            play.Run("key E", "wait 0.1", "drag Slot1 nothing", "wait 0.1");
+            play.StartEvent("bandits", "wait 0.1", "drag Slot1 nothing", "wait 0.1");
             Assert.Equal(1, Anna.Inventory.GetItemCount("bread"));
             play.Run("click Flee Pursuers +2 km", "wait 0.2");
 
@@ -110,8 +109,7 @@ public class PartyTests
             }
             Assert.True(Anna.Inventory.ReceiveItem("bread"));
             Assert.False(Anna.Inventory.ReceiveItem("waterskin"));
-            Play.Find<cInputManager>()._eventId = "well_fill";
-            Assert.Contains("Inventory of _ben full.", play.Run("key E"));
+            Assert.Contains("Inventory of _ben full.", play.StartEvent("well_fill"));
             Assert.Contains(Object.FindObjectsOfType<cDraggableItem>(), d => d.Item.id == "waterskin");
         }
     }
@@ -167,8 +165,7 @@ public class PartyTests
         using (var play = new Play())
         {
             play.NewGame();
-            Play.Find<cInputManager>()._eventId = "trader";
-            string goods = play.Run("key E", "wait 0.1", "click Continue", "wait 0.1", "show");
+            string goods = play.StartEvent("trader", "wait 0.1", "click Continue", "wait 0.1", "show");
             Assert.Contains("Trader\nWhat will it be?\n[Trade]\n[Leave]\nAmulet\n0/1\nBandage\n0/2\nBread\n0/3\n0%", goods);
 
             string offer = play.Run("click GoodsSlot3", "click GoodsSlot1", "show MerchantPopup(Clone)");

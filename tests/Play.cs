@@ -95,6 +95,13 @@ public sealed class Play : IDisposable
         File.WriteAllText(file, table.ToString());
     }
 
+    /// <summary>Starts an event by id the way the debug key E does (cInputManager._eventId).</summary>
+    public string StartEvent(string id, params string[] then)
+    {
+        Find<cInputManager>()._eventId = id;
+        return Run(new[] { "key E" }.Concat(then).ToArray());
+    }
+
     public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
     public void Dispose()

@@ -34,8 +34,7 @@ public class PresentationTests
             Assert.Contains("Setting previous game state: MENU", play.Run("click Back"));
 
             play.NewGame();
-            Play.Find<cInputManager>()._eventId = "stranger_join";
-            play.Run("key E", "click Continue", "click NextCharacter", "click NextCharacter", "click Glossary");
+            play.StartEvent("stranger_join", "click Continue", "click NextCharacter", "click NextCharacter", "click Glossary");
             Assert.Equal(GameState.GLOSSARY, Play.Game.GameState);
             Assert.Contains("Clara - The healer", play.Run("wait 1.2", "show"));
             Assert.Contains("_clara", cGlossary.main.UnlockedCharacters);

@@ -30,11 +30,9 @@ public class SaveTests
         using (var play = new Play(folder: folder))
         {
             play.NewGame();
-            var input = Play.Find<cInputManager>();
             foreach (var id in new[] { "stranger_join", "bandits_flee", "storm" })
             {
-                input._eventId = id;
-                play.Run("key E", "wait 0.3");
+                play.StartEvent(id, "wait 0.3");
                 foreach (var popup in Object.FindObjectsOfType<cPopup>()) popup.Close();
             }
             cEventManager.main.DisabledEvents = new List<string> { "stranger" };
