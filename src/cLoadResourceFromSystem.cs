@@ -110,8 +110,10 @@ public class cLoadResourceFromSystem : MonoBehaviour
             yield break;
         }
         AudioClip clip = localFile.GetAudioClip();
-        // Add throws if an overlapping load of the same clip already cached it.
-        _loadedSounds.Add(clipName, clip);
+        if (!_loadedSounds.ContainsKey(clipName))
+        {
+            _loadedSounds.Add(clipName, clip);
+        }
         callback(clip);
     }
 }

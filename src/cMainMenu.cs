@@ -148,6 +148,7 @@ public class cMainMenu : MonoBehaviour
         EnableButtons(false);
         // Buttons are unlocked again only when the data reload calls back.
         cGSFUDataLoader.ReloadData(true, new UnityAction(EnableButtons));
+        cGameManager.main.InitLoadData();
     }
 
 

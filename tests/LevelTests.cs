@@ -67,9 +67,10 @@ public class LevelTests
     }
 
     [Fact]
-    public void BothLevelsEndWithTheirEventAndTheGameWithTheEndCredits()
+    public void EachLevelEndsWithItsEventAndTheWonGameWithTheEndCredits()
     {
-        using (var play = new Play())
+        string folder = Play.NewFolder();
+        using (var play = new Play(folder: folder))
         {
             play.NewGame();
             Random.InitState(1);
@@ -81,13 +82,27 @@ public class LevelTests
             string second = play.Travel(120, () => Play.Game.GameState == GameState.OUTRO);
             Assert.Contains("Starting event: _endlevel2", second + play.Run("wait 0.1"));
             Assert.DoesNotContain("Exception", first + second);
-            Assert.Contains("[Credits]", play.Run("click Continue", "wait 0.2", "show"));
+            play.Run("click Continue", "wait 0.2");
+            for (int level = 3; level <= 5; level++)
+            {
+                Assert.Contains("Starting event: _introlevel" + level, play.Run("click Next stage", "wait 2.5"));
+                play.Run("click Continue", "wait 0.1", "key F14", "wait 0.1");
+            }
+            Assert.Contains("[Credits]", play.Run("show"));
             Assert.Contains("End credits started", play.Run("click Credits", "wait 0.2"));
             Assert.Contains("Ende", play.Run("key L", "wait 2", "show"));
             string credits = play.Run("wait 6");
             Assert.Contains("End credits finished", credits);
             Assert.Equal(GameState.MENU, Play.Game.GameState);
+            Assert.DoesNotContain("[Continue]", play.Run("show"));
         }
+        using (var play = new Play(folder: folder))
+        {
+            Assert.DoesNotContain("Exception", play.Run("show"));
+            play.NewGame();
+            Assert.Equal(1, Play.Game.LevelNumber);
+        }
+        System.IO.Directory.Delete(folder, true);
     }
 
     static string Show(Play play, string name) { return play.Run("show " + name); }

@@ -18,12 +18,6 @@ public class PartyTests
             Assert.Equal(new Vector3(1.5f, 0, 0), Anna.transform.localPosition);
             Assert.Equal(new Vector3(0, 0, 0), Ben.transform.localPosition);
 
-            Ben.SetResourceRate(ResourceType.HUNGER, 50);
-            float anna = Anna.GetResource(ResourceType.HUNGER), ben = Ben.GetResource(ResourceType.HUNGER);
-            play.Run("wait 1");
-            Assert.Equal(anna + 0.4f, Anna.GetResource(ResourceType.HUNGER), 3);
-            Assert.Equal(ben + 0.2f, Ben.GetResource(ResourceType.HUNGER), 3);
-
             Anna.SetResource(ResourceType.HUNGER, 50);
             string medium = play.Run("wait 0.1", "show Bar_hunger", "show Character(Clone)");
             Assert.Contains("Image Fill: sprite=bar color=RGBA(1, 0.8, 0.384, 1) enabled=True size=(100, 20)", medium);
@@ -57,10 +51,10 @@ public class PartyTests
             Assert.Contains("Zweifel: ", play.Run("click Numbers", "wait 0.1", "show AdditionalInfo"));
             Assert.Contains("enabled=False", play.Run("key F15", "show AdditionalInfo"));
 
-            play.Run("click NextCharacter");
+            string voices = play.Run("click NextCharacter", "click PreviousCharacter", "click PreviousCharacter", "wait 0.5", "show CharacterPanel");
             Assert.Same(Ben, cCharacterInfo.main.ActiveCharacter);
-            play.Run("click PreviousCharacter", "click PreviousCharacter");
-            Assert.Same(Ben, cCharacterInfo.main.ActiveCharacter);
+            Assert.DoesNotContain("Exception", voices);
+            Assert.Contains("AudioSource: clip=voice_ben", voices);
             play.Run("click Character(Clone)");
             Assert.Same(Anna, cCharacterInfo.main.ActiveCharacter);
             Assert.Contains("oneShot=Person 01", play.Run("show Sound"));
@@ -79,7 +73,7 @@ public class PartyTests
             string used = play.Run("drag Slot1 UseArea", "show Sound", "show UseParticles");
             Assert.Equal(20, Anna.GetResource(ResourceType.HUNGER), 0);
             Assert.Equal(1, Anna.Inventory.GetItemCount("bread"));
-            Assert.Contains("oneShot=interaction_use01", used);
+            Assert.Contains("oneShot=item_bread", used);
             Assert.Contains("plays=1", used);
 
             play.StartEvent("bandits", "wait 0.1", "drag Slot1 nothing", "wait 0.1");

@@ -227,7 +227,7 @@ public class PresentationTests
     }
 
     [Fact]
-    public void TheReloadKeyLoadsTheSheetsAgain()
+    public void TheReloadKeyAndTheMenuLoadTheSheetsAgain()
     {
         string sheets = null;
         using (var play = new Play())
@@ -242,6 +242,11 @@ public class PresentationTests
             Assert.Contains("Setting game state: MENU", reload);
             Assert.Equal("Go on", cLocalizationManager.main.GetStrings("_menu_resume")[0]);
             Assert.DoesNotContain("Exception", reload);
+
+            System.IO.File.WriteAllText(Path.Combine(sheets, "merchants.json"), System.IO.File.ReadAllText(Path.Combine(sheets, "merchants.json"))
+                .Replace("What will it be?", "Fresh wares today!").Replace("\"highvalue\": \"wine\"", "\"highvalue\": \"nothing\""));
+            Assert.Contains("Invalid property of merchant trader: nothing", play.Run("click Reload data", "wait 1.5"));
+            Assert.Contains("Fresh wares today!", play.Run("click Resume", "wait 0.1") + play.StartEvent("trader", "wait 0.1", "click Continue", "wait 0.1", "show"));
         }
     }
 }

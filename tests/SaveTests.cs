@@ -86,6 +86,8 @@ public class SaveTests
             Assert.Contains("[Neues Spiel]", play.Run("show"));
         using (var play = new Play(language: SystemLanguage.French))
             Assert.Contains("[New game]", play.Run("show"));
+        using (var play = new Play(boot: false, offline: true, language: SystemLanguage.German))
+            Assert.Contains("Keine Verbindung", play.Run("wait 4.2", "show"));
         Directory.Delete(folder, true);
     }
 }

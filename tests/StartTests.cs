@@ -14,8 +14,9 @@ public class StartTests
             Assert.DoesNotContain("not found", output);
             Assert.DoesNotContain("Error", output);
             Assert.DoesNotContain("Exception", output);
+            Assert.DoesNotContain("<color=red>", output);
             Assert.Equal(GameState.MENU, Play.Game.GameState);
-            Assert.True(cGlobalVariables.main.LevelCount == 2);
+            Assert.True(cGlobalVariables.main.LevelCount == 5);
             Assert.All(new IDataManager[] { cGlobalVariables.main, cLocalizationManager.main, cCharacterManager.main, cItemManager.main,
                 cPropertyManager.main, cEventManager.main, cMerchantManager.main, cFlowerPickingManager.main },
                 m => Assert.Equal(DataLoadingState.DONE, m.State));
