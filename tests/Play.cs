@@ -15,7 +15,7 @@ using Xunit;
 /// One run of the start, as a user drives it: typed commands through the example's session, with a
 /// persistent folder of its own. The output is what the run printed since the last read.
 /// </summary>
-public sealed class Play : IDisposable
+public sealed unsafe class Play : IDisposable
 {
     readonly StringWriter _out = new StringWriter();
     int _read;
@@ -30,8 +30,14 @@ public sealed class Play : IDisposable
         Application.persistentDataPath = Folder;
         Application.internetReachability = offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
         Application.systemLanguage = language;
-        // The data loader keeps its state in statics, as it would across one player's life.
-        typeof(cGSFUDataLoader).GetField("_state", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
+        // Each run is a new start of the program: every static of the scripts begins as it was declared.
+        foreach (var type in typeof(cGameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+        {
+            var fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly).ToList();
+            foreach (var field in fields) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+            // The initializer is called by its address: reflection runs it only once.
+            if (fields.Count > 0 && type.TypeInitializer != null) ((delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())();
+        }
         Session = new Session(_out);
         Session.Start();
         if (boot) Run("wait 4");

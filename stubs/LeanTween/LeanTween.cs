@@ -14,7 +14,7 @@ public class LTDescr
     public int id { get; } = ++_nextId;
     internal GameObject target;
     internal bool hasTarget;
-    internal float time, passed, delay;
+    internal float time, passed;
     internal Func<float, object> apply;
     internal Action<float> onUpdateFloat;
     internal Action<Color> onUpdateColor;
@@ -32,7 +32,6 @@ public class LTDescr
     internal bool Step(float dt)
     {
         if (hasTarget && !target) return true;
-        if (delay > 0) { delay -= dt; return false; }
         passed += dt;
         float t = time <= 0 ? 1 : Mathf.Clamp01(passed / time);
         object value = apply?.Invoke(t);

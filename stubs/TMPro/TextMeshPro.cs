@@ -8,8 +8,7 @@ namespace TMPro
     {
         public string text = string.Empty;
         public Color color = Color.white;
-        public float fontSize = 1;
 
-        public float preferredHeight { get { return string.IsNullOrEmpty(text) ? 0 : text.Split('\n').Length * fontSize * 1.2f; } }
+        public float preferredHeight { get { return string.IsNullOrEmpty(text) ? 0 : text.Split('\n').Length * 1.2f; } }
     }
 }

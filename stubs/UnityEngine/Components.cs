@@ -1,16 +1,15 @@
 // Stand-in for UnityEngine's built-in components and assets. Rendering, sound and physics are
-// devices that are not rebuilt: these keep their state only (Camera maps screen and world plainly).
+// devices that are not rebuilt: these keep their state only (Camera maps screen and world plainly,
+// the screen's height showing 10 units).
 using System;
 
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5;
-
         public static Camera main { get { return FindObjectOfType<Camera>(); } }
 
-        float PixelsPerUnit { get { return Screen.height / (2 * orthographicSize); } }
+        float PixelsPerUnit { get { return Screen.height / 10f; } }
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
@@ -74,13 +73,12 @@ namespace UnityEngine
     public class AudioSource : MonoBehaviour
     {
         AudioClip _clip;
-        public bool playOnAwake = true;
         public float volume = 1;
 
         /// <summary>A new clip stops the one playing, as in Unity.</summary>
         public AudioClip clip { get { return _clip; } set { _clip = value; isPlaying = false; } }
 
-        void Awake() { if (playOnAwake) Play(); }
+        void Awake() { Play(); }
 
         public bool isPlaying { get; private set; }
         /// <summary>Stand-in state: the last one-shot, how many were played, when the clip is scheduled.</summary>
@@ -126,11 +124,10 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         MinMaxCurve _startSpeed;
-        public bool isPlaying { get; private set; }
         public int playCount { get; private set; }
 
         public MainModule main { get { return new MainModule(this); } }
-        public void Play() { isPlaying = true; playCount++; }
+        public void Play() { playCount++; }
 
         public struct MainModule
         {

@@ -31,7 +31,6 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
         static bool _building;
         static AsyncOperation _loading;
-        internal static Scene activeScene;
 
         public static int frameCount { get; private set; }
         public static double time { get; private set; }
@@ -69,13 +68,13 @@ namespace UnityEngine
             LeanTween.Clear();
             CloudConnectorCore.Clear();
             Input.Clear();
+            Random.InitState(Environment.TickCount);
         }
 
         static bool Ready(object wait)
         {
             if (wait is AsyncOperation op) return op.isDone;
             if (wait is WWW www) return www.isDone;
-            if (wait is Coroutine co) return co.done;
             return true;
         }
 
@@ -131,12 +130,11 @@ namespace UnityEngine
         {
             foreach (var g in _sceneRoots.ToList()) DestroyNow(g);
             _sceneRoots = new List<GameObject>();
-            activeScene = new Scene(_scenes[index].Key, index);
             _building = true;
             try { _scenes[index].Value(); }
             finally { _building = false; }
             foreach (var g in _sceneRoots.ToList()) Wake(g);
-            SceneManager.OnLoaded(activeScene);
+            SceneManager.OnLoaded();
         }
 
         internal static void AddRoot(GameObject g) { if (!_sceneRoots.Contains(g)) _sceneRoots.Add(g); }

@@ -23,7 +23,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(UnityAction call) { _persistent.Add(call); }
 
         protected void Add(Delegate call) { _runtime.Add(call); }
-        protected void Remove(Delegate call) { _runtime.Remove(call); }
 
         protected void Call(params object[] args)
         {
@@ -49,20 +48,17 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { Call(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) { Add(call); }
         public void Invoke(T0 arg0) { Call(arg0); }
     }
 
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { Remove(call); }
         public void Invoke(T0 arg0, T1 arg1, T2 arg2) { Call(arg0, arg1, arg2); }
     }
 }

@@ -73,7 +73,6 @@ namespace UnityEngine
         internal GameObject(string name, bool activeSelf) { _name = name; _activeSelf = activeSelf; }
 
         public Transform transform { get { return (Transform)_components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return _activeSelf; } }
         public bool activeInHierarchy { get { return _activeSelf && (transform._parent == null || transform._parent.gameObject.activeInHierarchy); } }
 

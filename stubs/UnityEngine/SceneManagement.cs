@@ -4,14 +4,9 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
-    public struct Scene
-    {
-        public Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
-        public string name { get; }
-        public int buildIndex { get; }
-    }
+    public struct Scene { }
 
     public static class SceneManager
     {
@@ -20,6 +15,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Engine.LoadAsync(sceneBuildIndex); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.LoadAsync(Engine.SceneIndex(sceneName)); }
 
-        internal static void OnLoaded(Scene scene) { sceneLoaded?.Invoke(scene, LoadSceneMode.Single); }
+        internal static void OnLoaded() { sceneLoaded?.Invoke(new Scene(), LoadSceneMode.Single); }
     }
 }
