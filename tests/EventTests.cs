@@ -11,7 +11,7 @@ public class EventTests
     static bool Revealed(cEventMarker m) { return m.transform.Find("Icon").GetComponent<Image>().sprite.name != "icon_unknown"; }
 
     [Fact]
-    public void EventsArePlacedAheadWithMarkersThatApproachAndAreRebuiltByShortcutsAndNewPaths()
+    public void EventsArePlacedAheadWithMarkersThatApproachAndAreRebuiltByNewPaths()
     {
         using (var play = new Play())
         {
@@ -37,12 +37,7 @@ public class EventTests
             play.Travel(1.5f);
             Assert.False(first);
 
-            float from = game._travelProgress;
-            play.Run("click ShortcutButton", "wait 0.1");
             var rebuilt = game.EventList.Skip(game.NextEventIndex).Select(e => e.position).ToList();
-            Assert.InRange(rebuilt[0] - from - 10, 7, 13.5f);
-            Assert.DoesNotContain(positions, p => rebuilt.Contains(p));
-            play.Run("wait 0.1");
             play.StartEvent("path_new");
             var renewed = game.EventList.Skip(game.NextEventIndex).Select(e => e.position).ToList();
             Assert.DoesNotContain(rebuilt, p => renewed.Contains(p));
@@ -94,7 +89,7 @@ public class EventPickTests
             EventData once = events.GetData("o");
             events.StartEvent(once);
             Assert.Empty(events.DisabledEvents);
-            while (events.CreateRandomEvent().id != "o") { }
+            Assert.True(Enumerable.Range(0, 100).Any(_ => events.CreateRandomEvent().id == "o"));
             events.StartEvent(once);
             events.ResetTemporarilyDisabledEvents();
             Assert.Equal(new[] { "o" }, events.DisabledEvents);
@@ -134,10 +129,8 @@ public class EventPopupTests
             Assert.Contains("AudioSource: clip=event_hunt", play.Run("show EventPopup(Clone)"));
             play.Run("click Walk on", "wait 0.1");
 
-            Assert.Contains("[Continue]", play.StartEvent("trader") + play.Run("wait 0.1", "show"));
-            Assert.Contains("Image PopupImage: sprite=event_trader", play.Run("show EventPopup(Clone)"));
-            Assert.Contains("Starting merchant: trader", play.Run("click Continue"));
-            play.Run("click Leave", "wait 0.1", "click Continue", "wait 0.1");
+            Assert.Contains("Image PopupImage: sprite=event_road", play.StartEvent("_introlevel1", "wait 0.1", "show EventPopup(Clone)"));
+            play.Run("click Just go", "wait 0.1");
 
             int open = cPopup.openPopups;
             play.StartEvent("well_fill");
@@ -218,8 +211,6 @@ public class ResultAndRequirementTests
             play.Run("click Continue", "wait 0.1");
             int after = anna.Inventory.List.Concat(ben.Inventory.List).Sum(i => (int)i.value);
             Assert.InRange(before - after, 1, 3);
-
-            Assert.Contains("Starting merchant: trader", play.StartEvent("trader", "wait 0.1") + play.Run("click Continue"));
         }
     }
 

@@ -186,7 +186,8 @@ public class PartyTests
             play.Run("key E", "wait 0.1", "click Continue", "wait 0.1", "click GoodsSlot2", "click Character(Clone)#2", "click Slot1", "wait 0.1");
             Assert.Contains("Text Happiness: \"0%\"", play.Run("show MerchantPopup(Clone)"));
             string refused = "";
-            while (!refused.Contains("_merchantfail\n")) refused += play.Run("click Trade", "wait 0.1", "click Continue", "wait 0.1");
+            for (int i = 0; i < 50 && !refused.Contains("_merchantfail\n"); i++) refused += play.Run("click Trade", "wait 0.1", "click Continue", "wait 0.1");
+            Assert.Contains("_merchantfail\n", refused);
             Assert.Equal(3, Ben.Inventory.GetItemCount("coin"));
             Assert.Equal(0, Ben.Inventory.GetItemCount("bandage"));
 
