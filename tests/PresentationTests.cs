@@ -231,8 +231,8 @@ public class PresentationTests
         {
             play.NewGame();
             sheets = Play.ServeSheets(dir => { });
-            System.IO.File.WriteAllText(Path.Combine(sheets, "strings.json"),
-                System.IO.File.ReadAllText(Path.Combine(sheets, "strings.json")).Replace("\"value_en\": \"Resume\"", "\"value_en\": \"Go on\""));
+            File.WriteAllText(Path.Combine(sheets, "strings.json"),
+                File.ReadAllText(Path.Combine(sheets, "strings.json")).Replace("\"value_en\": \"Resume\"", "\"value_en\": \"Go on\""));
             cEventManager.main.DisabledEvents = new System.Collections.Generic.List<string> { "stranger" };
             string reload = play.Run("key R", "wait 1.5", "show");
             Assert.Contains("Setting game state: LOADING", reload);
@@ -240,7 +240,7 @@ public class PresentationTests
             Assert.Equal("Go on", cLocalizationManager.main.GetStrings("_menu_resume")[0]);
             Assert.DoesNotContain("Exception", reload);
 
-            System.IO.File.WriteAllText(Path.Combine(sheets, "merchants.json"), System.IO.File.ReadAllText(Path.Combine(sheets, "merchants.json"))
+            File.WriteAllText(Path.Combine(sheets, "merchants.json"), File.ReadAllText(Path.Combine(sheets, "merchants.json"))
                 .Replace("What will it be?", "Fresh wares today!").Replace("\"highvalue\": \"wine\"", "\"highvalue\": \"nothing\""));
             Assert.Contains("Invalid property of merchant trader: nothing", play.Run("click Reload data", "wait 1.5"));
             Assert.Contains("Fresh wares today!", play.Run("click Resume", "wait 0.1") + play.StartEvent("trader", "wait 0.1", "click Continue", "wait 0.1", "show"));
