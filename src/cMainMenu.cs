@@ -63,6 +63,7 @@ public class cMainMenu : MonoBehaviour
                 button.SetActive(true);
             }
         }
+        EnableButtons(true);
 
 
     }

@@ -94,14 +94,11 @@ public class LevelTests
             string credits = play.Run("wait 6");
             Assert.Contains("End credits finished", credits);
             Assert.Equal(GameState.MENU, Play.Game.GameState);
-            Assert.DoesNotContain("[Continue]", play.Run("show"));
+            Assert.DoesNotContain("[Continue]", play.Run("key L", "show"));
+            Assert.Contains("Starting event: _introlevel1", play.Run("click New game", "click Start", "click Set out", "wait 2.5"));
         }
         using (var play = new Play(folder: folder))
-        {
             Assert.DoesNotContain("Exception", play.Run("show"));
-            play.NewGame();
-            Assert.Equal(1, Play.Game.LevelNumber);
-        }
         System.IO.Directory.Delete(folder, true);
     }
 
