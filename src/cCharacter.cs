@@ -252,9 +252,9 @@ public class cCharacter : MonoBehaviour
 
     void ChangeResource(int type, float value)
     {
-        // The change is measured against the unclamped target, so setting 150 from 90 reports +60
-        // although the stored value only rises to 100.
-        var changeValue = value - _resources[type];
+        // The change is measured against the clamped target, so setting 150 from 90 reports +10
+        // and a resource already at 100 reports nothing.
+        var changeValue = Mathf.Clamp(value, 0, 100) - _resources[type];
         _resources[type] = Mathf.Clamp(value, 0, 100);
         if (!Mathf.Approximately(changeValue, 0))
         {

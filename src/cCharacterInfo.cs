@@ -87,6 +87,8 @@ public class cCharacterInfo : MonoBehaviour
             if (_currentCharacter == null)
             {
                 _currentCharacter = cCharacterManager.main.GetMainCharacter();
+                // Without a main character, e.g. after it left the party, the panel waits.
+                if (_currentCharacter == null) return;
                 SetCharacter(_currentCharacter);
             }
 

@@ -41,7 +41,7 @@ public class cCharacterManager : cDataManager<CharacterData>
                              IEnumerable<float> resources = null, IEnumerable<float> resourceRates = null)
     {
         CharacterData data = GetData(id);
-        if (string.IsNullOrEmpty(data.id))
+        if (string.IsNullOrEmpty(data.id) || _activeCharacters.ContainsKey(id))
         {
             return;
         }
@@ -104,7 +104,7 @@ public class cCharacterManager : cDataManager<CharacterData>
 
         LeanTween.moveLocalY(c.gameObject, 0, 1).setEaseInOutBack();
 
-        // Add throws on a duplicate id, so a character id cannot be spawned twice.
+        // AddCharacter refuses an id already in the party, so Add never meets a duplicate.
         _activeCharacters.Add(data.id, c);
         ReorderCharacters();
 
@@ -138,8 +138,8 @@ public class cCharacterManager : cDataManager<CharacterData>
     }
 
     /// <summary>
-    /// Others are placed at 0, d, 2d... in dictionary order; the main character always takes the
-    /// last slot, (Count - 1) × d.
+    /// Others are placed at 0, d, 2d... in dictionary order; the main character, if spawned, always
+    /// takes the last slot, (Count - 1) × d.
     /// </summary>
     public void ReorderCharacters()
     {
@@ -155,7 +155,10 @@ public class cCharacterManager : cDataManager<CharacterData>
             ++index;
         }
 
-        LeanTween.moveLocalX(GetMainCharacter().gameObject, _characterDistance * (_activeCharacters.Count - 1), 1).setEaseInOutBack();
+        if (GetMainCharacter() != null)
+        {
+            LeanTween.moveLocalX(GetMainCharacter().gameObject, _characterDistance * (_activeCharacters.Count - 1), 1).setEaseInOutBack();
+        }
     }
 
     public void Clear()

@@ -69,7 +69,7 @@ public class cEndGameCredits : cOnStateBehavior
 
             // Stops once the block has risen 25 units beyond its text height from the start, after
             // which the menu state is set.
-            if (transform.localPosition.y > 25 + _text.preferredHeight)
+            if (transform.localPosition.y > _startPosition.y + 25 + _text.preferredHeight)
             {
                 _active = false;
                 cMainMenu.main.UpdateButtons();

@@ -204,13 +204,13 @@ public class cEventManager : cDataManager<EventData>
 
         if (string.IsNullOrEmpty(eventData.id))
         {
-            // Random.Range with ints excludes the maximum, and random <= 0 picks the first event
-            // on 0. With no candidates the sum is 0 and no event is picked.
+            // Random.Range with ints excludes the maximum, so each event takes as many of the
+            // values as its weight. With no candidates the sum is 0 and no event is picked.
             int random = Random.Range(0, eventProbability);
             foreach (EventData value in events)
             {
                 random -= value.frequency;
-                if (random <= 0)
+                if (random < 0)
                 {
                     eventData = value;
                     break;
@@ -261,9 +261,10 @@ public class cEventManager : cDataManager<EventData>
     public void StartEvent(EventData eventData)
     {
         // Moves a once-only event from the temporary to the permanent disabled list, so a run
-        // reset will not bring it back.
+        // reset will not bring it back; one started by its id goes to the temporary list first.
         if (eventData.once)
         {
+            DisableEventTemporarily(eventData.id);
             DisableEvent(eventData.id);
         }
 

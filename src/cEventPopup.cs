@@ -117,7 +117,7 @@ public class cEventPopup : cPopup
                 break;
             case cResultManager.ResultCommand.ADDSHORTCUT:
                 resultString = cLocalizationManager.Format((result.intValue >= 0 ? "+" : string.Empty) + Mathf.RoundToInt(result.intValue) + " {0}", cLocalizationManager.main.GetStrings("_button_hint_shortcut"));
-                isPositive = true;
+                isPositive = result.intValue >= 0;
                 found = true;
                 break;
             case cResultManager.ResultCommand.ADDITEM:

@@ -14,7 +14,7 @@ public class cFileIO<T>
 	public void SaveFile(T data)
     {
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Create(string.Format("{0}/{1}", Application.persistentDataPath, _filename));
+        using FileStream file = File.Create(string.Format("{0}/{1}", Application.persistentDataPath, _filename));
 
         bf.Serialize(file, data);
         file.Close();

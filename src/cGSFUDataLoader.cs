@@ -20,6 +20,7 @@ public class cGSFUDataLoader
 
     private static void SendRequest(bool runtime = true)
     {
+        processedResponseCallback.RemoveListener(ParseData);
         processedResponseCallback.AddListener(ParseData);
         GetAllTables(runtime);
         _state = DataState.LOADING;
@@ -32,9 +33,10 @@ public class cGSFUDataLoader
 
         SaveToFile();
 
-        InvokeCallbacks();
-
+        // Ready before the callbacks, so a worksheet that one of them asks for is served at once.
         _state = DataState.READY;
+
+        InvokeCallbacks();
     }
 
     static void InvokeCallbacks()

@@ -17,7 +17,7 @@ public class cGSFUEventLoader : cGSFULoader<EventData, EventSheetData>
             if (id.Equals("info") || string.IsNullOrEmpty(id))
                 continue;
 
-            if (data.category.Equals("disabled"))
+            if (cLoaderUtility.CleanString(data.category, true).Equals("disabled"))
                 continue;
 
             EventData eventData = new EventData();

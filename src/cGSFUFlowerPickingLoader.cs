@@ -17,7 +17,7 @@ public class cGSFUFlowerPickingLoader : cGSFULoader<FlowerPickingData, FlowerPic
             if (id.Equals("info") || string.IsNullOrEmpty(id))
                 continue;
 
-            if (data.category.Equals("disabled"))
+            if (cLoaderUtility.CleanString(data.category, true).Equals("disabled"))
                 continue;
 
             FlowerPickingData flowerData = new FlowerPickingData();

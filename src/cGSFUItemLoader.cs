@@ -17,7 +17,7 @@ public class cGSFUItemLoader : cGSFULoader<ItemData, ItemSheetData>
             if (id.Equals("info") || string.IsNullOrEmpty(id))
                 continue;
 
-            if (data.category.Equals("disabled"))
+            if (cLoaderUtility.CleanString(data.category, true).Equals("disabled"))
                 continue;
 
             ItemData item = new ItemData();

@@ -17,7 +17,7 @@ public class cGSFUPropertyLoader : cGSFULoader<PropertyData, PropertySheetData>
             if (id.Equals("info") || string.IsNullOrEmpty(id))
                 continue;
 
-            if (data.category.Equals("disabled"))
+            if (cLoaderUtility.CleanString(data.category, true).Equals("disabled"))
                 continue;
 
             PropertyData property = new PropertyData();

@@ -375,7 +375,7 @@ public class cGameManager : MonoBehaviour
 
     public bool IsSpeedAllowed(TravelSpeed speed)
     {
-        return speed <= _maxTravelSpeedType;
+        return speed <= _maxTravelSpeedType && _lockedTravelSpeeds[(int)speed] <= 0;
     }
 
     /// <summary>
@@ -396,9 +396,8 @@ public class cGameManager : MonoBehaviour
                 break;
         }
 
-        // If every speed down to the first is locked, the index goes below zero and the array read
-        // fails.
-        while (_lockedTravelSpeeds[(int)_maxTravelSpeedType] > 0)
+        // The cap stops at the first speed even if that one is locked too.
+        while (_maxTravelSpeedType > TravelSpeed.REST && _lockedTravelSpeeds[(int)_maxTravelSpeedType] > 0)
         {
             _maxTravelSpeedType--;
         }

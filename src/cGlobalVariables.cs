@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Global tuning values read from the spreadsheet, some per level and some per travel speed.
@@ -195,7 +196,7 @@ public class cGlobalVariables : cDataManager<string>
         if (string.IsNullOrEmpty(text)) return;
 
         // A failed parse sets the value to zero, not the previous value.
-        if (!float.TryParse(text, out value))
+        if (!float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
         {
             Debug.Log("Error reading variable " + variableName + ".");
         }

@@ -60,8 +60,9 @@ public class cItemManager : cDataManager<ItemData>
                 continue;
             }
 
-            // Dictionary.Add throws if the same item id appears twice in the input.
-            itemDictionary.Add(itemData, amount);
+            // An item id that appears twice adds up its amounts.
+            itemDictionary.TryGetValue(itemData, out int held);
+            itemDictionary[itemData] = held + amount;
         }
 
         return itemDictionary;

@@ -127,7 +127,7 @@ public class cLevelLoader : MonoBehaviour
                 // every frame.
                 if (!_fadingIn && _sceneTransitionAllowed)
                 {
-                    _loadingText.text = "100%";
+                    if (_loadingText) _loadingText.text = "100%";
                     _fadingIn = true;
                     can.enabled = true;
                     LeanTween.value(_panel.gameObject, _bgColorTransparent, _bgColor, 1).setOnUpdate(
@@ -137,7 +137,7 @@ public class cLevelLoader : MonoBehaviour
                         async.allowSceneActivation = true;
                     });
                 }
-                else
+                else if (_loadingText)
                 {
                     _loadingText.text = "100%";
                 }

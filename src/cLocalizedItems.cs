@@ -23,7 +23,8 @@ public abstract class cLocalizedItem : MonoBehaviour
 
     public static void RefreshAll()
     {
-        foreach (cLocalizedItem item in _items)
+        // A copy, since an item that a refresh activates for the first time registers in Awake.
+        foreach (cLocalizedItem item in _items.ToArray())
         {
             item.Refresh();
         }

@@ -30,7 +30,7 @@ public class cMerchantItem : cInventoryItem
     {
         // At least one unit always stays in the slot so it keeps its item, e.g. max 4 lets at most
         // 3 units go.
-        if (_itemCount <= 2)
+        if (_itemCount <= 1)
         {
             // Do nothing, cannot remove last item;
         }

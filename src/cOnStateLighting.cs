@@ -10,6 +10,7 @@ public class cOnStateLighting : cOnStateBehavior {
 	public Color _pursuersColor;
 	public float _fadeOutDuration;
 	private LTDescr _tween;
+	private LTDescr _travelTween;
 
 	public float _fadeInDuration;
 	public bool _brighterOverTime;
@@ -36,9 +37,9 @@ public class cOnStateLighting : cOnStateBehavior {
 		}
 		// Fades to the original intensity. If _brighterOverTime is set, it then keeps rising
 		// toward _maximalBrightness.
-		_tween = LeanTween.value(gameObject, SetIntensity, _light.intensity, _originalIntensity, _fadeInDuration).setOnComplete(() => {
+		_tween = LeanTween.value(gameObject, SetIntensity, _currentIntensity, _originalIntensity, _fadeInDuration).setOnComplete(() => {
 			if (_brighterOverTime) {
-				_tween = LeanTween.value(gameObject, SetIntensity, _light.intensity, _maximalBrightness, _brightnessDuration);
+				_tween = LeanTween.value(gameObject, SetIntensity, _currentIntensity, _maximalBrightness, _brightnessDuration);
 			}
 		});
 	}
@@ -51,7 +52,7 @@ public class cOnStateLighting : cOnStateBehavior {
 		if (_tween != null && LeanTween.isTweening(_tween.id)) {
 			LeanTween.cancel(gameObject, _tween.id);
 		}
-		_tween = LeanTween.value(gameObject, SetIntensity, _light.intensity, 0.0f, _fadeOutDuration);
+		_tween = LeanTween.value(gameObject, SetIntensity, _currentIntensity, 0.0f, _fadeOutDuration);
 	}
 
 	protected override void DeactivateImmediate() {
@@ -79,11 +80,14 @@ public class cOnStateLighting : cOnStateBehavior {
 	private void UpdateTravelSpeedState() {
 		if (cGameManager.main.CurrentTravelSpeedType != _currentTravelState) {
 			_currentTravelState = cGameManager.main.CurrentTravelSpeedType;
+			if (_travelTween != null && LeanTween.isTweening(_travelTween.id)) {
+				LeanTween.cancel(gameObject, _travelTween.id);
+			}
 			if (cGameManager.main.CurrentTravelSpeedType == TravelSpeed.SLOW) {
-				LeanTween.value(gameObject, SetTravelSpeedIntensity, _currentTravelStateIntensity, 0.5f, 1f);
+				_travelTween = LeanTween.value(gameObject, SetTravelSpeedIntensity, _currentTravelStateIntensity, 0.5f, 1f);
 			}
 			else {
-				LeanTween.value(gameObject, SetTravelSpeedIntensity, _currentTravelStateIntensity, 1f, 1f);
+				_travelTween = LeanTween.value(gameObject, SetTravelSpeedIntensity, _currentTravelStateIntensity, 1f, 1f);
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 public class cRequirementManager : MonoBehaviour {
 
@@ -92,7 +93,7 @@ public class cRequirementManager : MonoBehaviour {
 
                     // <levelprogress> <percentage>
                     float floatProgress = 0;
-                    if (!float.TryParse(s_2, out floatProgress)) {
+                    if (!float.TryParse(s_2, NumberStyles.Float, CultureInfo.InvariantCulture, out floatProgress)) {
 
                         Debug.Log("Invalid value.");
                         return false;
@@ -240,7 +241,7 @@ public class cRequirementManager : MonoBehaviour {
                     // <resource(s)smallerthan/resource(s)largerthan> <value>
 
                     // Check value is float
-                    if (!float.TryParse(s_2, out floatProgress)) {
+                    if (!float.TryParse(s_2, NumberStyles.Float, CultureInfo.InvariantCulture, out floatProgress)) {
 
                         Debug.Log("Invalid value.");
                         return false;
@@ -302,7 +303,7 @@ public class cRequirementManager : MonoBehaviour {
                     float floatProgress = 0;
                     // Passes when the stored progress has reached the value, e.g. 50 passes at
                     // progress 50 or higher.
-                    if (float.TryParse(split[1], out floatProgress))
+                    if (float.TryParse(split[1], NumberStyles.Float, CultureInfo.InvariantCulture, out floatProgress))
                         return floatProgress <= cGameManager.main._travelProgress;
 
                     break;
@@ -340,7 +341,8 @@ public class cRequirementManager : MonoBehaviour {
                 case RequirementCommand.REQUIRED:
 
                     // <required> <_action> <_valueOne> <_valueTwo>
-                    return CheckChar(_firstMatch, split[1], s_2, s_3);
+                    // With no earlier match there is no required character, so the check fails.
+                    return _firstMatch != null && CheckChar(_firstMatch, split[1], s_2, s_3);
 
                 case RequirementCommand.SPECIFIC:
 
@@ -445,7 +447,7 @@ public class cRequirementManager : MonoBehaviour {
             amount = amount == 0 ? 1 : amount;
 
         // Convert string to float
-        float.TryParse(valueString_1, out value);
+        float.TryParse(valueString_1, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 
         // Get resource type
         ResourceType resource = cResource.GetTypeFromName(actionString);
@@ -560,7 +562,11 @@ public class cRequirementManager : MonoBehaviour {
         List<cCharacter> singleCharList = new List<cCharacter>();
         singleCharList.Add(character);
 
-        return CheckAnyInList(singleCharList, false, actionString, valueString_1, valueString_2);
+        // A single character's check is no ANY or GROUP match, so the shared first match stays.
+        cCharacter firstMatch = _firstMatch;
+        bool result = CheckAnyInList(singleCharList, false, actionString, valueString_1, valueString_2);
+        _firstMatch = firstMatch;
+        return result;
     }
 
     private enum RequirementCommand

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Turns scripted result strings into EventResult structs and applies them to the party. Selection
@@ -57,9 +58,9 @@ public class cResultManager {
 		}
 		_activeCharacter = activeCharacter;
 		_reverseEffect = reverseEffect;
-		// A null requirementMatch keeps the match from an earlier call, so REQUIRED can act on a
-		// stale character.
-		if (requirementMatch) {
+		// The results of a character's item or property, applied within another call, keep that
+		// call's match; any other call sets its own, so REQUIRED never acts on a stale character.
+		if (requirementMatch || activeCharacter == null) {
 			_requirementMatch = requirementMatch;
 		}
 		List<int> commandProbabilities = new List<int>();
@@ -327,11 +328,11 @@ public class cResultManager {
 	}
 
 	/// <summary>
-	/// Only CHANGERESOURCE goes to each character. Every other command goes through
-	/// ChangeGlobalValue, which reads floatValue as a global rate.
+	/// Only CHANGERATE goes through ChangeGlobalValue, which reads floatValue as a global rate.
+	/// Every other command goes to each character.
 	/// </summary>
 	private static void ApplyToEach(List<cCharacter> characters, EventResult command) {
-		if (command.primaryCommand == ResultCommand.CHANGERESOURCE) {
+		if (command.primaryCommand != ResultCommand.CHANGERATE) {
 			foreach (cCharacter character in characters) {
 				ApplyToSingle(character, command);
 			}
@@ -368,9 +369,13 @@ public class cResultManager {
 
 	/// <summary>
 	/// A character is drawn at random up front, but only the resource commands use it. Item and
-	/// property commands walk the list in order. An empty list throws here.
+	/// property commands walk the list in order. An empty list, e.g. the followers of a party of
+	/// one, changes nothing.
 	/// </summary>
 	private static void ApplyToFirstInListOrAny(List<cCharacter> characters, EventResult command) {
+		if (characters.Count == 0) {
+			return;
+		}
 		cCharacter character = characters[Random.Range(0, characters.Count)];
 		switch (command.primaryCommand) {
 			case ResultCommand.ADDITEM:
@@ -534,7 +539,7 @@ public class cResultManager {
 
 	private static EventResult CommandToStruct(string command) {
 		if (string.IsNullOrEmpty(command)) {
-			return new EventResult();
+			return new EventResult { primaryCommand = ResultCommand.INVALID };
 		}
 		return CommandToStruct(command.Split(cGlobalVariables.main.CommandSeparators));
 	}
@@ -557,7 +562,7 @@ public class cResultManager {
 				break;
 			case ResultCommand.PURSUERGAIN:
 			case ResultCommand.REMOVEVALUE:
-				if (!float.TryParse(c2, out f)) {
+				if (!float.TryParse(c2, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) {
 					Debug.Log("Invalid value.");
 					result.primaryCommand = ResultCommand.INVALID;
 				}
@@ -629,7 +634,7 @@ public class cResultManager {
 				break;
 			case ResultCommand.CHANGERESOURCE:
 			case ResultCommand.CHANGERATE:
-				if (!float.TryParse(c2, out f)) {
+				if (!float.TryParse(c2, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) {
 					Debug.Log("Invalid value.");
 					result.primaryCommand = ResultCommand.INVALID;
 				}

@@ -57,7 +57,7 @@ public class cShortcutButton : MonoBehaviour {
             _countImage.enabled = true;
         //delete images
         while(_countImages.Count > 0 && cGameManager.main.AvailableShortcuts < (_countImages.Count + 1)) {
-            Destroy(_countImages[_countImages.Count - 1]);
+            Destroy(_countImages[_countImages.Count - 1].gameObject);
             _countImages.RemoveAt(_countImages.Count - 1);
         }
         //instantiate new ones

@@ -53,7 +53,10 @@ public class cSimpleAnimation : MonoBehaviour
                 simpleAnimation._useCosinusX = _useCosinusX;
                 simpleAnimation._useCosinusY = _useCosinusY;
                 simpleAnimation._useCosinusZ = _useCosinusZ;
+                simpleAnimation._affectedByTravelSpeed = _affectedByTravelSpeed;
                 simpleAnimation.m_randomStart = m_randomStart;
+                simpleAnimation.m_shareRandomParent = m_shareRandomParent;
+                simpleAnimation.m_predefinedStart01 = m_predefinedStart01;
             }
 
             Destroy(this);
@@ -109,9 +112,9 @@ public class cSimpleAnimation : MonoBehaviour
         Vector3 curValues = m_startValues + m_moveSpeed * speedMultiplier * Time.deltaTime * Mathf.PI;
         Vector3 curSinOrCos;
 
-        curSinOrCos.x = _useCosinusX ? Mathf.Sin(curValues.x) : Mathf.Cos(curValues.x);
-        curSinOrCos.y = _useCosinusY ? Mathf.Sin(curValues.y) : Mathf.Cos(curValues.y);
-        curSinOrCos.z = _useCosinusZ ? Mathf.Sin(curValues.z) : Mathf.Cos(curValues.z);
+        curSinOrCos.x = _useCosinusX ? Mathf.Cos(curValues.x) : Mathf.Sin(curValues.x);
+        curSinOrCos.y = _useCosinusY ? Mathf.Cos(curValues.y) : Mathf.Sin(curValues.y);
+        curSinOrCos.z = _useCosinusZ ? Mathf.Cos(curValues.z) : Mathf.Sin(curValues.z);
 
         transform.localPosition = m_vStartPos + Vector3.Scale(curSinOrCos, m_moveDistance);
 

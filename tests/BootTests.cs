@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -65,8 +66,12 @@ public class BootTests
     [Fact]
     public void LoadersCleanTheSheetsSkipInfoRowsAndDisabledEntriesAndReadTheGlobalKeys()
     {
-        using (var play = new Play())
+        using (var play = new Play(boot: false))
         {
+            // On a machine whose decimal separator is a comma, the sheet's points still read as such.
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { play.Run("wait 4"); }
+            finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
             Assert.Equal(new[] { "hunt_try", "hunt_skip" }, cEventManager.main.GetData("hunt").options);
             Assert.True(cEventManager.main.GetData("storm").isBig);
             Assert.Equal(EventCategory.WATER, cEventManager.main.GetData("well").category);

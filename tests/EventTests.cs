@@ -67,15 +67,15 @@ public class EventPickTests
         {
             string file = System.IO.Path.Combine(dir, "events.json");
             System.IO.File.WriteAllText(file, "[" + Newtonsoft.Json.Linq.JArray.Parse(System.IO.File.ReadAllText(file))[0] + "]");
-            Play.AddRows(dir, "events", Row("a", "3"), Row("b", "3"), Row("c", "10", "hasitem wine 1"), Row("o", "once, 5", "hasitem bandage 1"),
+            Play.AddRows(dir, "events", Row("a", "1"), Row("b", "1"), Row("z", "1"), Row("c", "10", "hasitem wine 1"), Row("o", "once, 5", "hasitem bandage 1"),
                 Row("d", "2", "hasitem herbs 1", "danger"), Row("e", "2", "hasitem wine 1", "danger"));
         });
         using (var play = new Play())
         {
             var events = cEventManager.main;
             var anna = cCharacterManager.main.GetMainCharacter();
-            var picks = Enumerable.Range(0, 6).Select(_ => events.CreateRandomEvent().id).ToList();
-            Assert.All(picks, id => Assert.Contains(id, new[] { "a", "b" }));
+            var picks = Enumerable.Range(0, 20).Select(_ => events.CreateRandomEvent().id).ToList();
+            Assert.Equal(new[] { "a", "b", "z" }, picks.Distinct().OrderBy(id => id));
             Assert.DoesNotContain(picks.Zip(picks.Skip(1), (x, y) => x == y), same => same);
 
             anna.Inventory.ReceiveItem("wine");
@@ -86,11 +86,7 @@ public class EventPickTests
             Assert.Contains("o", Enumerable.Range(0, 40).Select(_ => events.CreateRandomEvent().id));
             Assert.DoesNotContain("o", Enumerable.Range(0, 40).Select(_ => events.CreateRandomEvent().id));
             events.ResetTemporarilyDisabledEvents();
-            EventData once = events.GetData("o");
-            events.StartEvent(once);
-            Assert.Empty(events.DisabledEvents);
-            Assert.True(Enumerable.Range(0, 100).Any(_ => events.CreateRandomEvent().id == "o"));
-            events.StartEvent(once);
+            events.StartEvent(events.GetData("o"));
             events.ResetTemporarilyDisabledEvents();
             Assert.Equal(new[] { "o" }, events.DisabledEvents);
             Assert.DoesNotContain("o", Enumerable.Range(0, 40).Select(_ => events.CreateRandomEvent().id));
@@ -98,7 +94,7 @@ public class EventPickTests
             anna.Inventory.RemoveItem("wine");
             anna.Inventory.ReceiveItem("herbs");
             Assert.Contains("Starting event: d", Capture(play, () => events.StartEventOrCategory(events.GetData("e"))));
-            Assert.Matches("Starting event: [abdo]", play.Run("key W"));
+            Assert.Matches("Starting event: [abdz]", play.Run("key W"));
         }
     }
 
@@ -211,6 +207,12 @@ public class ResultAndRequirementTests
             play.Run("click Continue", "wait 0.1");
             int after = anna.Inventory.List.Concat(ben.Inventory.List).Sum(i => (int)i.value);
             Assert.InRange(before - after, 1, 3);
+
+            void Apply(params string[] results) { cResultManager.ApplyResults(cResultManager.StringToStruct(results)); }
+            Apply("each additem herbs 1");
+            Assert.Equal(new[] { 1, 1 }, new[] { Items(anna, "herbs"), Items(ben, "herbs") });
+            Apply("removecharacter _ben", "anyfollower doubt 10", "removecharacter _anna");
+            Assert.DoesNotContain("Exception", play.Run("wait 2.2"));
         }
     }
 
@@ -237,6 +239,8 @@ public class ResultAndRequirementTests
             Assert.False(Check("each hasitem coin 1"));
             Assert.True(Check("any hasitem coin 1", "required hasitem coin 3"));
             Assert.Same(ben, match);
+            Assert.True(Check("active hasitem bread 2", "any hasitem coin 1", "required hasitem coin 3"));
+            Assert.False(Check("required hasitem coin 1"));
             Assert.True(Check("group hasitem coin 3"));
             Assert.False(Check("group hasitem coin 4"));
             Assert.True(Check("_ben hasitem coin 3", "active hasitem bread 2", "anyinactive hasitem coin 1"));
@@ -264,7 +268,7 @@ public class ResultAndRequirementTests
             Assert.Equal(cResultManager.ResultCommand.SPECIFIC, results[5].secondaryCommand);
             Assert.Equal((int)ResourceType.COUNT_RESOURCES, results[5].intValue);
             Assert.Equal(1.5f, results[2].floatValue);
-            Assert.All(Parse("pursuergain lots", "locktravelspeed 6", "addshortcut x", "gamestate flying", "additem bread many", "hunger much", "jump 3"),
+            Assert.All(Parse("pursuergain lots", "locktravelspeed 6", "addshortcut x", "gamestate flying", "additem bread many", "hunger much", "jump 3", "", "20:"),
                 r => Assert.Equal(cResultManager.ResultCommand.INVALID, r.primaryCommand));
             Assert.Null(Parse(""));
 

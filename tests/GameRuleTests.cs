@@ -19,6 +19,10 @@ public class GameRuleTests
             game.LockSpeed(TravelSpeed.FAST, false);
             play.Run("wait 0.1");
             Assert.True(game.IsSpeedAllowed(TravelSpeed.FAST));
+            for (int speed = 0; speed < (int)TravelSpeed.COUNT; speed++) game.LockSpeed(speed, true);
+            Assert.DoesNotContain("Exception", play.Run("wait 0.1"));
+            Assert.Equal(TravelSpeed.REST, game.CurrentTravelSpeedType);
+            for (int speed = 0; speed < (int)TravelSpeed.COUNT; speed++) game.LockSpeed(speed, false);
 
             game.SetState("story");
             Assert.Equal(GameState.INTRO, game.GameState);

@@ -24,6 +24,8 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate call) { _runtime.Add(call); }
 
+        protected void Remove(Delegate call) { _runtime.Remove(call); }
+
         protected void Call(params object[] args)
         {
             foreach (var d in _persistent.Concat(_runtime).ToList())
@@ -59,6 +61,7 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2> call) { Add(call); }
+        public void RemoveListener(UnityAction<T0, T1, T2> call) { Remove(call); }
         public void Invoke(T0 arg0, T1 arg1, T2 arg2) { Call(arg0, arg1, arg2); }
     }
 }
