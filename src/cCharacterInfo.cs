@@ -64,7 +64,7 @@ public class cCharacterInfo : MonoBehaviour
 
             // Two-element array, one string per language slot, filled by appending each property
             // name plus a newline.
-            string[] text = new string[2];
+            string[] text = new string[(int)GameLanguage.COUNT];
             foreach (PropertyData p in _currentCharacter.Properties)
             {
                 text = cLocalizationManager.Format("{0}{1}\n", text, p.name);
@@ -107,8 +107,8 @@ public class cCharacterInfo : MonoBehaviour
     {
         string text = string.Empty;
 
-        // Covers resource indices 0 to 6; each adds an amount line and a rate line.
-        for (int i = 0; i < 7; i++)
+        // Each resource adds an amount line and a rate line.
+        for (int i = 0; i < (int)ResourceType.COUNT_RESOURCES; i++)
         {
             text += cResource.GetName(i) + ": " + _currentCharacter.GetResource(i) + "\n";
             text += cResource.GetName(i) + " rate" +

@@ -76,9 +76,9 @@ public class cEventMarker : MonoBehaviour
 
         transform.localPosition = new Vector3(newPosX, oldPosition.y, oldPosition.z);
 
-        // Shows half the remaining distance, rounded up to tenths: 7.3 left gives ceil(36.5) = 37,
-        // shown as "3.7"; 20 and more show whole numbers only.
-        int distTenths = Mathf.CeilToInt(distToTravel * 10.0f * 0.5f);
+        // Shows the remaining distance in kilometres, rounded up to tenths: 7.3 left gives
+        // ceil(36.5) = 37, shown as "3.7"; 20 and more show whole numbers only.
+        int distTenths = Mathf.CeilToInt(distToTravel * 10.0f * cGlobalVariables.PercentToKilometers);
         if (_displayDistance) _displayDistance.text = (distTenths / 10) + (distTenths >= 100 ? string.Empty : "." + (distTenths % 10));
 
         // The flag stops a marker that has already passed from restarting the shrink every frame.

@@ -52,9 +52,9 @@ public class cGameManager : MonoBehaviour
     public int AvailableShortcuts { get { return _availableShortcuts; } set { _availableShortcuts = value; } }
 
     /// <summary>
-    /// Seven slots indexed by resource type; savegames copy exactly this many.
+    /// One slot per resource type; savegames copy exactly this many.
     /// </summary>
-    private float[] _globalResourceRates = new float[7];
+    private float[] _globalResourceRates = new float[(int)ResourceType.COUNT_RESOURCES];
     public float[] GlobalResourceRates { get { return _globalResourceRates; } }
 
     public float GetGlobalResourceRate(ResourceType type)
@@ -87,7 +87,7 @@ public class cGameManager : MonoBehaviour
     /// Lock counters per speed, not flags: each LockSpeed(true) needs a matching release before the
     /// speed is usable again.
     /// </summary>
-    private int[] _lockedTravelSpeeds = new int[(int)(TravelSpeed.COUNT)];
+    private int[] _lockedTravelSpeeds = new int[(int)TravelSpeed.COUNT];
 
     private void Awake()
     {

@@ -48,8 +48,8 @@ public class cGoalMarker : MonoBehaviour
             transform.localPosition = new Vector3(goalX, oldPosition.y, oldPosition.z);
         }
 
-        // Same display as event markers: half the distance, rounded up to tenths.
-        int distTenths = Mathf.CeilToInt(distToTravel * 10.0f * 0.5f);
+        // Same display as event markers: the distance in kilometres, rounded up to tenths.
+        int distTenths = Mathf.CeilToInt(distToTravel * 10.0f * cGlobalVariables.PercentToKilometers);
         if (_displayDistance) _displayDistance.text = (distTenths / 10) + (distTenths >= 100 ? string.Empty : "." + (distTenths % 10));
     }
 }

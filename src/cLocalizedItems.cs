@@ -74,7 +74,7 @@ public abstract class cLocalizedText : cLocalizedItem
         {
             // With no entry found, both language slots get the current text, so the text stays as
             // it is.
-            _strings = new string[2];
+            _strings = new string[(int)GameLanguage.COUNT];
             for (int i = 0; i < _strings.Length; i++)
             {
                 _strings[i] = GetText();
@@ -110,7 +110,7 @@ public abstract class cLocalizedText : cLocalizedItem
 
 	public void Clear()
 	{
-        _strings = new string[2];
+        _strings = new string[(int)GameLanguage.COUNT];
         Refresh();
     }
 

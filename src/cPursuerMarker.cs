@@ -11,13 +11,13 @@ public class cPursuerMarker : MonoBehaviour {
     // Update is called once per frame
     private void Update () {
         float dist = cGameManager.main._travelProgress - cGameManager.main.PursuerProgress;
-        // Halves the gap and keeps tenths, rounding up. A gap of 3.46 gives ceil(17.3) = 18, shown
+        // The gap in kilometres, in tenths rounded up. A gap of 3.46 gives ceil(17.3) = 18, shown
         // as "1.8".
-        int i_value = Mathf.CeilToInt((dist * 10) * 0.5f);
+        int distTenths = Mathf.CeilToInt((dist * 10) * cGlobalVariables.PercentToKilometers);
         if (_displayDistance) {
             // From 100 upward (a gap of about 19.9 or more) only the whole part is shown, so 100
             // reads "10".
-            _displayDistance.text = (i_value / 10) + ((i_value >= 100) ? "" : "." + (i_value % 10));
+            _displayDistance.text = (distTenths / 10) + ((distTenths >= 100) ? "" : "." + (distTenths % 10));
         }
 	}
 

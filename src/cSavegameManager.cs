@@ -42,7 +42,7 @@ public struct sSaveGame
     // list of locked travel speeds
     public int[] lockedTravelSpeeds;
 
-    // list of global resource rates per resource (default at 7)
+    // list of global resource rates per resource
     public float[] globalResourceRates;
 
     // number of special shortcut interactions available from start
@@ -62,8 +62,8 @@ public struct sSaveGame
         properties = new List<List<string>>();
         resources = new List<List<float>>();
         resourceRates = new List<List<float>>();
-        lockedTravelSpeeds = new int[5];
-        globalResourceRates = new float[7];
+        lockedTravelSpeeds = new int[(int)TravelSpeed.COUNT];
+        globalResourceRates = new float[(int)ResourceType.COUNT_RESOURCES];
         disabledEvents = new List<string>();
     }   
 }
