@@ -275,12 +275,12 @@ public class cEventManager : cDataManager<EventData>
         {
             if (eventData.isBig)
             {
-                GameObject newEventGUISpawned = (GameObject)Instantiate(_guiBigEvent);
+                GameObject newEventGUISpawned = Instantiate(_guiBigEvent);
                 newEventGUISpawned.GetComponent<cEventPopup>().GiveContent(eventData);
             }
             else
             {
-                GameObject newEventGUISpawned = (GameObject)Instantiate(_guiEvent);
+                GameObject newEventGUISpawned = Instantiate(_guiEvent);
                 newEventGUISpawned.GetComponent<cEventPopup>().GiveContent(eventData);
             }
         }

@@ -17,7 +17,6 @@ public class cFileIO<T>
         using FileStream file = File.Create(string.Format("{0}/{1}", Application.persistentDataPath, _filename));
 
         bf.Serialize(file, data);
-        file.Close();
     }
 
     public T LoadFile()

@@ -747,10 +747,7 @@ public class EventComparer : IComparer<EventData>
 {
     public int Compare(EventData x, EventData y)
     {
-        EventData a = x;
-        EventData b = y;
-
         // Truncates to int, so positions less than one apart compare equal.
-        return (int)(a.position - b.position);
+        return (int)(x.position - y.position);
     }
 }

@@ -59,7 +59,6 @@ public class cImageManager : MonoBehaviour
         if (imageContainer == null) { return; }
         if (img == null) { return; }
         imageContainer.sprite = img;
-        if (img == null) { return; }
         // Scales the longest side to size; a sprite 2 units wide and 1 high with size 4 gets scale
         // 2.
         float scale = size / Mathf.Max(img.bounds.size.x, img.bounds.size.y);

@@ -70,7 +70,7 @@ public class cLoadResourceFromSystem : MonoBehaviour
         }
         var texture = localFile.texture;
         // The pivot is the bottom left corner, because Vector2.zero is passed as the pivot.
-        Sprite sprite = Sprite.Create(texture as Texture2D, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
         // Two loads of the same name can overlap; the second one to finish keeps the cached sprite
         // and does not throw on a duplicate key.
         if (!_loadedSprites.ContainsKey(imgName))

@@ -27,7 +27,7 @@ public class cMerchantManager : cDataManager<MerchantData>
         if (merchantData.flavour != null && merchantData.flavour.Length > 0)
         {
             Debug.Log("Starting merchant: " + merchantData.id);
-            GameObject newMerchantGUISpawned = (GameObject)Instantiate(_guiMerchant);
+            GameObject newMerchantGUISpawned = Instantiate(_guiMerchant);
             newMerchantGUISpawned.GetComponent<cMerchantPopup>().GiveContent(merchantData);
         }
     }

@@ -45,7 +45,7 @@ public class cSimpleAnimation : MonoBehaviour
             // copy all values to all objects
             foreach (GameObject obj in m_objects) 
             {
-                cSimpleAnimation simpleAnimation = (cSimpleAnimation)obj.AddComponent(typeof(cSimpleAnimation));
+                cSimpleAnimation simpleAnimation = obj.AddComponent<cSimpleAnimation>();
 
                 simpleAnimation.m_rotateDegreePerSecond = m_rotateDegreePerSecond;
                 simpleAnimation.m_moveDistance = m_moveDistance;
