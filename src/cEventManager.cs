@@ -193,10 +193,10 @@ public class cEventManager : cDataManager<EventData>
                     else
                     {
                         eventProbability += currentProbability;
-                        EventData debugpair = pair.Value;
-                        debugpair.requirementMatch = requirementMatch;
-                        debugpair.frequency = currentProbability;
-                        events.Add(debugpair);
+                        EventData candidate = pair.Value;
+                        candidate.requirementMatch = requirementMatch;
+                        candidate.frequency = currentProbability;
+                        events.Add(candidate);
                     }
                 }
             }

@@ -59,19 +59,19 @@ public class cEventMarker : MonoBehaviour
     {
         Vector3 oldPosition = Vector3.zero;
 
-        float posX1 = oldPosition.x;
+        float centerX = oldPosition.x;
         // Markers are placed right of the centre by their remaining distance, as the goal marker
-        // is; posX2, the left edge, only sets the scale.
-        float posX2 = oldPosition.x - _parentTransform.rect.width * 0.5f;
+        // is; leftX, the left edge, only sets the scale.
+        float leftX = oldPosition.x - _parentTransform.rect.width * 0.5f;
 
         float distToTravel = _eventPosition - cGameManager.main._travelProgress;
 
         // Example: parent width 800 gives 400/20 = 20 units per unit of distance; 5 left puts it
         // at x = 100.
-        float rateX = (posX1 - posX2) / _viewDistance;
+        float rateX = (centerX - leftX) / _viewDistance;
         float distX = rateX * distToTravel;
 
-        float newPosX = posX1 + distX;
+        float newPosX = centerX + distX;
 
 
         transform.localPosition = new Vector3(newPosX, oldPosition.y, oldPosition.z);

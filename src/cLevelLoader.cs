@@ -14,7 +14,7 @@ public class cLevelLoader : MonoBehaviour
     [SerializeField] Image _panel;
     [SerializeField] Text _loadingText;
 
-    static Canvas can;
+    static Canvas _canvas;
 
     public static cLevelLoader instance; //Singleton
     bool _fadingIn = false;
@@ -42,7 +42,7 @@ public class cLevelLoader : MonoBehaviour
 
     void Setup()
     {
-        can = GetComponent<Canvas>();
+        _canvas = GetComponent<Canvas>();
         // Survives scene loads so the same panel can cover the switch and fade out afterwards.
         DontDestroyOnLoad(gameObject);
         SceneManager.sceneLoaded += OnLevelFinishedLoading;
@@ -54,7 +54,7 @@ public class cLevelLoader : MonoBehaviour
     //Called by LeanTween
     void FinishFadeOut()
     {
-        can.enabled = false;
+        _canvas.enabled = false;
         _panel.color = _bgColorTransparent;
     }
 
@@ -65,7 +65,7 @@ public class cLevelLoader : MonoBehaviour
         // queued yet.
         if (iLoadLevel < 0)
         {
-            if (!NoInstance())
+            if (!HasInstance())
             {
                 return;
             }
@@ -129,7 +129,7 @@ public class cLevelLoader : MonoBehaviour
                 {
                     if (_loadingText) _loadingText.text = "100%";
                     _fadingIn = true;
-                    can.enabled = true;
+                    _canvas.enabled = true;
                     LeanTween.value(_panel.gameObject, _bgColorTransparent, _bgColor, 1).setOnUpdate(
                                     val => { _panel.color = val; }).setOnComplete(() =>
                     {
@@ -186,7 +186,7 @@ public class cLevelLoader : MonoBehaviour
     /// <summary>
     /// Returns true when an instance exists and logs an error otherwise.
     /// </summary>
-    static bool NoInstance()
+    static bool HasInstance()
     {
         if (!instance)
         {

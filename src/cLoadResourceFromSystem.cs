@@ -80,11 +80,11 @@ public class cLoadResourceFromSystem : MonoBehaviour
         callback(sprite);
     }
 
-    public AudioClip LoadSound(string imgName)
+    public AudioClip LoadSound(string clipName)
     {
-        if (_loadedSounds.ContainsKey(imgName))
+        if (_loadedSounds.ContainsKey(clipName))
         {
-            return _loadedSounds[imgName];
+            return _loadedSounds[clipName];
         }
         return null;
     }

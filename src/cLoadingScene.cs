@@ -63,11 +63,11 @@ public class cLoadingScene : MonoBehaviour {
 
     private void ConnectionPopup()
     {
-        cPopup popup1 = Instantiate(_popup);
-        popup1.GiveContent(cLocalizationManager.main.GetStrings("_offline_popup_title"), cLocalizationManager.main.GetStrings("_offline_popup_text"), null, null);
+        cPopup offlinePopup = Instantiate(_popup);
+        offlinePopup.GiveContent(cLocalizationManager.main.GetStrings("_offline_popup_title"), cLocalizationManager.main.GetStrings("_offline_popup_text"), null, null);
         // "Offline" continues with local data, while "retry" checks connectivity again.
-        popup1.AddButton(cLocalizationManager.main.GetStrings("_offline_popup_button_offline"), DataLoaded);
-        popup1.AddButton(cLocalizationManager.main.GetStrings("_offline_popup_button_retry"), LoadDataIfConnected);
+        offlinePopup.AddButton(cLocalizationManager.main.GetStrings("_offline_popup_button_offline"), DataLoaded);
+        offlinePopup.AddButton(cLocalizationManager.main.GetStrings("_offline_popup_button_retry"), LoadDataIfConnected);
     }
 
 

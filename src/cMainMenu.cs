@@ -90,17 +90,17 @@ public class cMainMenu : MonoBehaviour
 
     public void OpenNewGamePopup()
     {
-        cPopup popup1 = Instantiate(_popup);
-        popup1.GiveContent(cLocalizationManager.main.GetStrings("_newgame_popup_title"), cLocalizationManager.main.GetStrings("_newgame_popup_text"), null, null);
-        popup1.AddButton(cLocalizationManager.main.GetStrings("_newgame_popup_button_cancel"), null);
-        popup1.AddButton(cLocalizationManager.main.GetStrings("_newgame_popup_button_continue"), OpenDifficultyPopup);
+        cPopup newGamePopup = Instantiate(_popup);
+        newGamePopup.GiveContent(cLocalizationManager.main.GetStrings("_newgame_popup_title"), cLocalizationManager.main.GetStrings("_newgame_popup_text"), null, null);
+        newGamePopup.AddButton(cLocalizationManager.main.GetStrings("_newgame_popup_button_cancel"), null);
+        newGamePopup.AddButton(cLocalizationManager.main.GetStrings("_newgame_popup_button_continue"), OpenDifficultyPopup);
     }
 
 
     public void OpenDifficultyPopup()
     {
-        cPopup popup2 = Instantiate(_difficultyPopup);
-        popup2.AddButton(cLocalizationManager.main.GetStrings("_difficulty_popup_button"), StartNewGame);
+        cPopup difficultyPopup = Instantiate(_difficultyPopup);
+        difficultyPopup.AddButton(cLocalizationManager.main.GetStrings("_difficulty_popup_button"), StartNewGame);
     }
 
 

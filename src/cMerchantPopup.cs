@@ -142,9 +142,9 @@ public class cMerchantPopup : cPopup {
         _valueText01.text = (int)percentage + "%";
         _valueText02.text = (int)percentage + "%";
 
-        Vector2 tmp = _valueImage.sizeDelta;
-        tmp.x = _valueImageOrigSize * percentage / 100;
-        _valueImage.sizeDelta = tmp;
+        Vector2 size = _valueImage.sizeDelta;
+        size.x = _valueImageOrigSize * percentage / 100;
+        _valueImage.sizeDelta = size;
 
         _happiness = percentage;
         _merchantOfferCount = _merchantOffer.List.Count;

@@ -32,19 +32,19 @@ public class cPursuerProgress : MonoBehaviour {
 
                 float parentLeft = _parentTransform.rect.width * 0.5f;
                 //1. In welchem Verhältnis steht der Abstand zwischen Spieler und Pursuer zur Zeitleiste?
-                float posx = center.x;
-                float orgposx = center.x - parentLeft;
-                // This is the parent's half width divided by _viewDistance, so it works as pixels
-                // per unit, not a 0-1 ratio. A 400-wide parent gives 200 / 20 = 10.
-                float normalized_x = (posx - orgposx) / _viewDistance;                          //Wert in Verhältnis von 0-1
+                float centerX = center.x;
+                float leftX = center.x - parentLeft;
+                // The parent's half width divided by _viewDistance: pixels per unit. A 400-wide
+                // parent gives 200 / 20 = 10.
+                float rateX = (centerX - leftX) / _viewDistance;
                 //2. Angewandt auf die echte Distanz
-                float newpos = normalized_x * dist;
+                float distX = rateX * dist;
                 //3. Distanz korrekt versetzen
-                float pos_x = posx - newpos;
+                float newPosX = centerX - distX;
 
                 // The marker moves left from the parent's center. With a 400-wide parent and a gap
                 // of 5, x = -50. A gap of 20 puts it at -200, the left edge.
-                transform.localPosition = new Vector3(pos_x, center.y, center.z);
+                transform.localPosition = new Vector3(newPosX, center.y, center.z);
                 break;
             case PursuerProgressType.GROW:
                 Vector2 size = _transform.sizeDelta;

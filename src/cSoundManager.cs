@@ -60,7 +60,7 @@ public class cSoundManager : MonoBehaviour
     /// A clip not assigned in the inspector is loaded asynchronously and plays only once loading
     /// ends.
     /// </summary>
-    public void GetFile(string sName, UnityAction<AudioClip> PresentSound)
+    public void GetFile(string sName, UnityAction<AudioClip> callback)
     {
         if (string.IsNullOrEmpty(sName)) { return; };
 
@@ -68,11 +68,11 @@ public class cSoundManager : MonoBehaviour
         {
             if (file.name.Equals(sName))
             {
-                PresentSound(file);
+                callback(file);
                 return;
             }
         }
-        StartCoroutine(cLoadResourceFromSystem.main.LoadSound(sName, PresentSound));
+        StartCoroutine(cLoadResourceFromSystem.main.LoadSound(sName, callback));
     }
 
     /// <summary>
@@ -80,11 +80,11 @@ public class cSoundManager : MonoBehaviour
     /// </summary>
     public bool PlayOneShot(string file)
     {
-        AudioClip source = GetFile(file);
+        AudioClip clip = GetFile(file);
 
-        if (source == null) { return false; }
+        if (clip == null) { return false; }
 
-        _source.PlayOneShot(source);
+        _source.PlayOneShot(clip);
         return true;
     }
     public void PlayOneShot(AudioClip file)

@@ -60,7 +60,7 @@ public class cWeather : MonoBehaviour {
 
     /* Methods */
     private void UpdateDayTime(out bool changed) {
-        Daytimes _oldDaytime = _daytime;
+        Daytimes oldDaytime = _daytime;
 
         // At 0.2 or below the previous phase stays. After wrapping to 0 this means Night carries
         // on until 0.2.
@@ -81,7 +81,7 @@ public class cWeather : MonoBehaviour {
             // Happens when you are traveling for long
             _clock = 0;
         }
-        if (_oldDaytime != _daytime) {
+        if (oldDaytime != _daytime) {
             changed = true;
         } else {
             changed = false;
